@@ -1,0 +1,1 @@
+namespace UnityEngine.SceneManagement { public struct Scene { internal int handle; internal Scene(int h) { handle = h; } } }
