@@ -55,6 +55,20 @@ public class Game_HoverQuest : MonoBehaviour, IPointerEnterHandler, IPointerExit
         scaleCoroutine = StartCoroutine(ScaleTo(originalScale));
     }
 
+    /// <summary>
+    /// Stops any running scale and snaps back to the Start scale, e.g. when the menu is hidden.
+    /// </summary>
+    public void ResetToBase()
+    {
+        if (scaleCoroutine != null)
+        {
+            StopCoroutine(scaleCoroutine);
+            scaleCoroutine = null;
+        }
+
+        transform.localScale = originalScale;
+    }
+
     // Scale animasyonu için coroutine
     private IEnumerator ScaleTo(Vector3 targetScale)
     {

@@ -22,7 +22,7 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
-        public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
+        public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
         public override int GetHashCode() => id;
 
         static bool IsNull(Object o) => o is null || o.destroyed;
