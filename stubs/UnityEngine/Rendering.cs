@@ -1,0 +1,155 @@
+// Stand-in for UnityEngine rendering types that draw nothing here and record their state for reading:
+// Renderer (Mesh/SkinnedMesh/Sprite), Material, Shader, Mesh, MeshFilter, Light, RenderSettings; Gizmos do nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>Named values (material properties, animator parameters) kept in a list, so Instantiate copies them.</summary>
+    [Serializable]
+    internal sealed class PropertyTable
+    {
+        readonly List<KeyValuePair<string, object>> items = new List<KeyValuePair<string, object>>();
+        public T Get<T>(string name, T fallback = default)
+        {
+            foreach (var kv in items) if (kv.Key == name && kv.Value is T v) return v;
+            return fallback;
+        }
+        public bool Has(string name) => items.Any(kv => kv.Key == name);
+        public void Set(string name, object value)
+        {
+            int i = items.FindIndex(kv => kv.Key == name);
+            if (i >= 0) items[i] = new KeyValuePair<string, object>(name, value);
+            else items.Add(new KeyValuePair<string, object>(name, value));
+        }
+    }
+
+    public partial class Shader : Object
+    {
+        static readonly List<string> ids = new List<string>();
+        public static int PropertyToID(string name)
+        {
+            int i = ids.IndexOf(name);
+            if (i < 0) { ids.Add(name); i = ids.Count - 1; }
+            return i;
+        }
+        internal static string NameOf(int id) => ids[id];
+        Shader() { }
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public partial class Material : Object
+    {
+        PropertyTable props = new PropertyTable();
+        List<string> keywords = new List<string>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            name = source.name; shader = source.shader;
+            props = (PropertyTable)Serialization.CopyValue(source.props, null);
+            keywords = new List<string>(source.keywords);
+        }
+        Material() { }
+        public Shader shader { get; set; }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => props.Get<Texture>("_MainTex"); set => props.Set("_MainTex", value); }
+        public bool HasProperty(string name) => props.Has(name);
+        public void SetColor(string name, Color value) => props.Set(name, value);
+        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
+        public Color GetColor(string name) => props.Get(name, Color.white);
+        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
+        public void SetFloat(string name, float value) => props.Set(name, value);
+        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
+        public float GetFloat(string name) => props.Get(name, 0f);
+        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
+        public void EnableKeyword(string keyword) { if (!keywords.Contains(keyword)) keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
+        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
+    }
+
+    public partial class Renderer : Component
+    {
+        Material[] shared = new Material[0];
+        bool instanced;
+        public bool enabled { get; set; } = true;
+        public Material sharedMaterial { get => shared.FirstOrDefault(); set { shared = new[] { value }; instanced = false; } }
+        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
+        /// <summary>This renderer's own copies of its materials, made on first access as Unity does.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!instanced) { shared = shared.Select(m => m == null ? null : Instantiate(m)).ToArray(); instanced = true; }
+                return (Material[])shared.Clone();
+            }
+            set { shared = (Material[])value.Clone(); instanced = true; }
+        }
+        public Material material { get => materials.FirstOrDefault(); set => materials = new[] { value }; }
+    }
+
+    public partial class MeshRenderer : Renderer { }
+
+    public partial class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+
+    public partial class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+    }
+
+    public partial class Mesh : Object
+    {
+        Vector3[] verts = new Vector3[0];
+        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = (Vector3[])value.Clone(); RecalculateBounds(); } }
+        public int[] triangles { get; set; } = new int[0];
+        public int vertexCount => verts.Length;
+        public bool isReadable => true;
+        public Bounds bounds { get; set; }
+        public void RecalculateBounds()
+        {
+            if (verts.Length == 0) { bounds = default; return; }
+            var b = new Bounds(verts[0], Vector3.zero);
+            foreach (var v in verts) b.Encapsulate(v);
+            bounds = b;
+        }
+    }
+
+    public partial class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+    }
+
+    public enum LightType { Spot, Directional, Point, Rectangle, Disc }
+    public enum LightShadows { None, Hard, Soft }
+
+    public partial class Light : Behaviour
+    {
+        public LightType type { get; set; } = LightType.Point;
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+        public float spotAngle { get; set; } = 30f;
+        public LightShadows shadows { get; set; }
+    }
+
+    public static partial class RenderSettings
+    {
+        static readonly Color defaultAmbient = new Color(0.2f, 0.2f, 0.2f);
+        static RenderSettings() { Engine.Resetting += () => ambientLight = defaultAmbient; }
+        public static Color ambientLight { get; set; } = defaultAmbient;
+    }
+
+    public static partial class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+}
