@@ -12,7 +12,6 @@ namespace UnityEngine
         /// <summary>The state last started with Play (host reads it).</summary>
         public string PlayedState { get; private set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
 
         public void SetBool(string name, bool value) => parameters.Set(name, value);
         public bool GetBool(string name) => parameters.Get(name, false);
@@ -45,7 +44,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float spatialBlend { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         /// <summary>Clips given to PlayOneShot, in order (host reads it).</summary>
         public List<AudioClip> OneShots { get; private set; } = new List<AudioClip>();
@@ -53,7 +51,6 @@ namespace UnityEngine
         public bool isPlaying => playing && (loop || clip == null || clip.length <= 0 || Time.time - startedAt < clip.length / Mathf.Max(Mathf.Abs(pitch), 1e-4f));
         public void Play() { playing = true; startedAt = Time.time; }
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
         public void PlayOneShot(AudioClip clip) => OneShots.Add(clip);
         public void PlayOneShot(AudioClip clip, float volumeScale) => OneShots.Add(clip);
         void OnEnable() { if (playOnAwake && clip != null) Play(); }

@@ -16,7 +16,6 @@ namespace UnityEngine
             foreach (var kv in items) if (kv.Key == name && kv.Value is T v) return v;
             return fallback;
         }
-        public bool Has(string name) => items.Any(kv => kv.Key == name);
         public void Set(string name, object value)
         {
             int i = items.FindIndex(kv => kv.Key == name);
@@ -54,7 +53,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => props.Get<Texture>("_MainTex"); set => props.Set("_MainTex", value); }
-        public bool HasProperty(string name) => props.Has(name);
         public void SetColor(string name, Color value) => props.Set(name, value);
         public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
         public Color GetColor(string name) => props.Get(name, Color.white);
@@ -99,8 +97,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public partial class Mesh : Object
@@ -127,7 +123,6 @@ namespace UnityEngine
     }
 
     public enum LightType { Spot, Directional, Point, Rectangle, Disc }
-    public enum LightShadows { None, Hard, Soft }
 
     public partial class Light : Behaviour
     {
@@ -135,8 +130,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
     }
 
     public static partial class RenderSettings

@@ -46,17 +46,8 @@ namespace UnityEngine
             set { heightRes = Mathf.Max(2, value); heights = new float[heightRes * heightRes]; }
         }
         /// <summary>Heights as [y, x] (y along z), from (xBase, yBase).</summary>
-        public float[,] GetHeights(int xBase, int yBase, int width, int height)
-        {
-            var r = new float[height, width];
-            for (int y = 0; y < height; y++) for (int x = 0; x < width; x++) r[y, x] = heights[(yBase + y) * heightRes + xBase + x];
-            return r;
-        }
-        public void SetHeights(int xBase, int yBase, float[,] values)
-        {
-            for (int y = 0; y < values.GetLength(0); y++)
-                for (int x = 0; x < values.GetLength(1); x++) heights[(yBase + y) * heightRes + xBase + x] = Mathf.Clamp01(values[y, x]);
-        }
+        public float[,] GetHeights(int xBase, int yBase, int width, int height) => Read(heights, heightRes, xBase, yBase, width, height);
+        public void SetHeights(int xBase, int yBase, float[,] values) => Write(heights, heightRes, xBase, yBase, values, Mathf.Clamp01);
         public float GetHeight(int x, int y) => heights[Mathf.Clamp(y, 0, heightRes - 1) * heightRes + Mathf.Clamp(x, 0, heightRes - 1)] * size.y;
         /// <summary>Height in world units at normalized (x, y) in 0..1, bilinear between grid points.</summary>
         public float GetInterpolatedHeight(float x, float y)
@@ -90,16 +81,20 @@ namespace UnityEngine
             }
         }
         /// <summary>Densities as [y, x] (y along z), from (xBase, yBase).</summary>
-        public int[,] GetDetailLayer(int xBase, int yBase, int width, int height, int layer)
+        public int[,] GetDetailLayer(int xBase, int yBase, int width, int height, int layer) => Read(details[layer], detailRes, xBase, yBase, width, height);
+        public void SetDetailLayer(int xBase, int yBase, int layer, int[,] values) => Write(details[layer], detailRes, xBase, yBase, values, v => v);
+
+        // Grids are kept flat (row y along z, then x) so that Instantiate copies them.
+        static T[,] Read<T>(T[] grid, int res, int xBase, int yBase, int width, int height)
         {
-            var r = new int[height, width];
-            for (int y = 0; y < height; y++) for (int x = 0; x < width; x++) r[y, x] = details[layer][(yBase + y) * detailRes + xBase + x];
+            var r = new T[height, width];
+            for (int y = 0; y < height; y++) for (int x = 0; x < width; x++) r[y, x] = grid[(yBase + y) * res + xBase + x];
             return r;
         }
-        public void SetDetailLayer(int xBase, int yBase, int layer, int[,] values)
+        static void Write<T>(T[] grid, int res, int xBase, int yBase, T[,] values, Func<T, T> convert)
         {
             for (int y = 0; y < values.GetLength(0); y++)
-                for (int x = 0; x < values.GetLength(1); x++) details[layer][(yBase + y) * detailRes + xBase + x] = values[y, x];
+                for (int x = 0; x < values.GetLength(1); x++) grid[(yBase + y) * res + xBase + x] = convert(values[y, x]);
         }
     }
 
