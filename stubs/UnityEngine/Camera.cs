@@ -15,8 +15,8 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         /// <summary>The screen this camera draws to: the fixed 1920x1080 of Screen (ui stand-in).</summary>
-        public int pixelWidth => 1920;
-        public int pixelHeight => 1080;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
         public float aspect { get => aspectOverride ?? (float)pixelWidth / pixelHeight; set => aspectOverride = value; }
         public void ResetAspect() => aspectOverride = null;
 
