@@ -1,0 +1,8 @@
+public enum BeeState
+{
+    Idle,
+    MovingToTarget,
+    WaitingAtTarget,
+    ReturningToHive,
+    WaitingAtHive
+}

@@ -1,0 +1,5 @@
+public enum BuildPlatform
+{
+    PC,
+    Mobile
+}

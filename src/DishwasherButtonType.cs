@@ -1,0 +1,5 @@
+public enum DishwasherButtonType
+{
+    Mode,
+    Start_Cancel
+}

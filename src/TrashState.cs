@@ -1,0 +1,9 @@
+/// <summary>
+/// Lid state of a trash bin; only a Closed bin takes new trash.
+/// </summary>
+public enum TrashState
+{
+    Closed,
+    Animating,
+    Open
+}

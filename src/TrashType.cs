@@ -1,0 +1,8 @@
+public enum TrashType
+{
+    Paper,
+    Metal,
+    Plastic,
+    Glass,
+    Organic
+}
