@@ -69,7 +69,7 @@ namespace UnityEngine
     public static partial class Application
     {
         public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
-        public static string dataPath => Path.Combine(persistentDataPath, "Assets");
+        public static string dataPath => Directory.CreateDirectory(Path.Combine(persistentDataPath, "Assets")).FullName;   // the folder always exists in Unity
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string version => "1.0";
         public static string productName => "Game";
