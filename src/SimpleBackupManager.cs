@@ -1,5 +1,6 @@
 using UnityEngine;
 using Firebase.Firestore;
+using Firebase.Extensions;
 using System.IO;
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,18 @@ public class SimpleBackupManager : MonoBehaviour
     [ContextMenu("Backup Data to JSON File")]
     public void BackupData()
     {
+        FirebaseFirestore.DefaultInstance.Collection("User_Score").GetSnapshotAsync().ContinueWithOnMainThread(task =>
+        {
+            var list = new List<Dictionary<string, object>>();
+            foreach (DocumentSnapshot document in task.Result.Documents)
+            {
+                list.Add(document.ToDictionary());
+            }
+
+            string path = Path.Combine(Application.persistentDataPath, "User_Score_Backup.json");
+            File.WriteAllText(path, DumpDictionaryList(list));
+            Debug.Log("Backup saved: " + path);
+        });
     }
 
     /// <summary>
