@@ -140,12 +140,14 @@ public class TableInteractable : MonoBehaviour, IInteractable
     {
         Destroy(Builded);
         IsBuilded = false;
-        // Checked before SelectedID is reset so the daisy count stays in step with built daisies.
-        if (SelectedID == 2)
+        // SelectedID is reset before RemoveDaisy, so the build check it runs sees this table empty
+        // and does not destroy the same table again.
+        int removedID = SelectedID;
+        SelectedID = -1;
+        if (removedID == 2)
         {
             BeeHiveController.Instance.RemoveDaisy();
         }
-        SelectedID = -1;
     }
 
     private IEnumerator LightFadeIn()
