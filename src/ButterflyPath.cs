@@ -115,7 +115,7 @@ public class ButterflyPath : MonoBehaviour
         try
         {
 
-            return splineContainer.CalculateLength();
+            return splineContainer.CalculateLength(splineIndex);
         }
         catch
         {
