@@ -11,8 +11,19 @@ public class BeeHiveSaver : MonoBehaviour
 
     private TableInteractable[] tables;
 
-    private void Start()
+    private System.Collections.IEnumerator Start()
     {
+        tables = FindObjectsByType<TableInteractable>(FindObjectsSortMode.None);
+        // Restores a frame later, once the hive controller has found its tables, so restored
+        // daisies are counted.
+        yield return null;
+        SetBeeHiveData();
+    }
+
+    // Runs when the scene is left or the game quits, so the last selections are kept.
+    private void OnDisable()
+    {
+        SaveBeeHiveData();
     }
 
     private void SaveBeeHiveData()
