@@ -125,7 +125,8 @@ namespace UnityEngine
             float Above(float t) { Vector3 p = ray.GetPoint(t); return p.y - transform.position.y - HeightAt(p); }
             if (Above(lo) < 0) return false;
             float step = Mathf.Max(b.size.x, b.size.z) / 2048f;
-            for (float hi = lo + step; b.Contains(ray.GetPoint(hi)); lo = hi, hi += step)
+            // The last step may leave the box, so a surface on its bottom face (heights 0) is hit too.
+            for (float hi = lo + step; b.Contains(ray.GetPoint(lo)); lo = hi, hi += step)
             {
                 if (Above(hi) > 0) continue;
                 for (int i = 0; i < 24; i++) { float mid = (lo + hi) / 2; if (Above(mid) > 0) lo = mid; else hi = mid; }
