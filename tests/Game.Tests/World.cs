@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
@@ -16,11 +17,11 @@ public abstract class World
     /// <summary>The string tables the game ships (src/StringTables.json) plus a Test table for quest texts.</summary>
     static World()
     {
-        string shipped = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StringTables.json"));
-        string tables = shipped.TrimEnd().TrimEnd('}').TrimEnd().TrimEnd('}')
-            + ",\"Test\":{\"Title\":\"{0} title\",\"Description\":\"{0} description\"}}}";
+        var tables = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StringTables.json")));
+        foreach (var locale in tables.AsObject())
+            locale.Value["Test"] = JsonNode.Parse("{\"Title\":\"{0} title\",\"Description\":\"{0} description\"}");
         string path = Path.Combine(Path.GetTempPath(), "game-tests-tables.json");
-        File.WriteAllText(path, tables);
+        File.WriteAllText(path, tables.ToJsonString());
         LocalizationSettings.LoadTables(path);
     }
 
@@ -42,11 +43,14 @@ public abstract class World
         return c;
     }
 
-    /// <summary>An inactive object with the component, to be cloned by the game (a prefab).</summary>
+    static GameObject prefabs;
+
+    /// <summary>An object with the component to be cloned by the game (a prefab): active itself, kept under an inactive holder.</summary>
     protected static T Prefab<T>(string name = null) where T : Component
     {
+        if (prefabs == null) { prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); }
         var go = new GameObject(name ?? typeof(T).Name);
-        go.SetActive(false);
+        go.transform.SetParent(prefabs.transform, false);
         return go.AddComponent<T>();
     }
 
