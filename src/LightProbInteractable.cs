@@ -71,10 +71,11 @@ public class LightProbInteractable : MonoBehaviour, IInteractable
     }
 
     /// <summary>
-    /// Only over-bright lamps show a prompt.
+    /// Every targeted lamp reports its power level; only over-bright lamps show a prompt.
     /// </summary>
     public void Interact()
     {
+        CanvasInformationPrinter.Instance.Register(this, CurrentLightIntensity);
         if (!isThisBright)
         {
             return;
