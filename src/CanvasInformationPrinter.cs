@@ -43,8 +43,12 @@ public class CanvasInformationPrinter : MonoBehaviour
         textArea.text = LocalizedPowerLevelText.GetLocalizedString() + " " + $"{(int) PowerLevel}";
     }
 
+    /// <summary>
+    /// Forgets the last lamp, so looking back at it shows its level again.
+    /// </summary>
     public void SetPowerLevelAsNone()
     {
+        lightProbInteractable = null;
         textArea.text = LocalizedPowerLevelNone.GetLocalizedString();
     }
 
