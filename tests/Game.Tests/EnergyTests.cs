@@ -1,5 +1,4 @@
 using TMPro;
-using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Localization;
@@ -7,6 +6,7 @@ using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEditor.Events.UnityEventTools;
 
 public class EnergyTests : World
 {
@@ -15,7 +15,7 @@ public class EnergyTests : World
 
     static LocalizedString Text(string name, string key = "Title") => new LocalizedString("Test", key) { Arguments = new object[] { name } };
 
-    /// <summary>An inactive object on layer 8 with a box collider and the component, its fields set; the caller wakes it.</summary>
+    // An inactive object on layer 8 with a box collider and the component, its fields set; Live wakes it.
     static T At<T>(string name, Vector3 at, Transform parent = null, bool trigger = false, params (string, object)[] fields) where T : Component
     {
         var go = new GameObject(name) { layer = 8 };
@@ -52,8 +52,7 @@ public class EnergyTests : World
         for (int i = 0; i < 2; i++)
         {
             var pc = At<ComputerController>("PC" + i, new Vector3(10 * i, 0, 5), null, false, ("localizedInteractionText", Text("Eco")));
-            screens[i] = new GameObject("Screen").AddComponent<SpriteRenderer>();
-            screens[i].transform.SetParent(pc.transform);
+            (screens[i] = new GameObject("Screen").AddComponent<SpriteRenderer>()).transform.SetParent(pc.transform);
             Live(pc);
         }
         s.Giver.GiveQuest();
@@ -63,49 +62,49 @@ public class EnergyTests : World
         Assert.Equal(Color.red, screens[0].color);
 
         Key(KeyCode.E);
-        Assert.False(screens[0].enabled);
-        Assert.True(s.Guide.gameObject.activeSelf);
+        Assert.True(!screens[0].enabled && !quest.isCompleted && s.Guide.gameObject.activeSelf);
         Assert.True(Vector3.Dot(s.Guide.forward, Vector3.right) > 0.9f);
-        Assert.False(quest.isCompleted);
 
         s.Player.position = new Vector3(10, 0, 4);
         Key(KeyCode.E);
-        Assert.True(quest.isCompleted && next.isActive && !screens[1].enabled);
-        Assert.Equal(1, done);
-        Assert.Equal("Computers title", Header(s.InfoArea, 0));
-        Assert.Equal("Next title", Header(s.QuestArea, 1));
+        Assert.True(quest.isCompleted && next.isActive && !screens[1].enabled && done == 1);
+        Assert.Equal(("Computers title", "Next title"), (Header(s.InfoArea, 0), Header(s.QuestArea, 1)));
     }
 
-    /// <summary>The street-lamp scene: sun, four lamps in a row at z 10, quest, setter, power readout, first-person lamp finder.</summary>
-    static (PlayScene play, Light sun, LightProbInteractable[] lamps, StreetLambQuestController quest, CameraLightInteraction finder, TextMeshProUGUI readout, GameObject glass) Lamps(params QuestISO[] quests)
+    // The street-lamp scene: sun, four lamps in a row, quest, setter, power readout, first-person lamp finder.
+    PlayScene play;
+    Light sun;
+    LightProbInteractable[] lamps = new LightProbInteractable[4];
+    StreetLambQuestController lampQuest;
+    Transform cam;
+    TextMeshProUGUI readout;
+    GameObject glass;
+
+    void Lamps(params QuestISO[] quests)
     {
-        var sun = Make<Light>("Sun");
+        (sun, glass) = (Make<Light>("Sun"), new GameObject("Glass"));
         Make<WorldController>("World", null, ("Sun", sun));
-        var play = Play(quests);
-        var lamps = new LightProbInteractable[4];
+        play = Play(quests);
         for (int i = 0; i < 4; i++)
         {
             lamps[i] = At<LightProbInteractable>("Lamp" + i, new Vector3(5 * i, 2, 10));
             Engine.Set(lamps[i], "lightSource", lamps[i].gameObject.AddComponent<Light>());
             Live(lamps[i]);
         }
-        var quest = Make<StreetLambQuestController>("LampQuest", null, ("myQuest", quests[0]), ("lightProbInteractables", lamps));
-        Make<LightSetter>("LightSetter", null, ("lights", lamps), ("questController", quest), ("FixableLightColor", Color.red));
-        var readout = Make<TextMeshProUGUI>("Readout");
+        lampQuest = Make<StreetLambQuestController>("LampQuest", null, ("myQuest", quests[0]), ("lightProbInteractables", lamps));
+        Make<LightSetter>("LightSetter", null, ("lights", lamps), ("questController", lampQuest), ("FixableLightColor", Color.red));
+        readout = Make<TextMeshProUGUI>("Readout");
         Make<CanvasInformationPrinter>("Printer", null, ("textArea", readout), ("InfoHolder", new GameObject("Info")),
             ("LocalizedPowerLevelText", Text("Power")), ("LocalizedPowerLevelNone", Text("None", "Description")));
-        var glass = new GameObject("Glass");
         var changer = Make<TPS_FPS_Changer>("Changer", null, ("GlassEffect", glass), ("BoyPlayerModel", new GameObject("Boy")),
             ("CameraController", Make<vThirdPersonCamera>("FollowCamera")));
-        var cam = new GameObject("Camera").transform;
+        cam = new GameObject("Camera").transform;
         cam.SetParent(play.Player);
-        var finder = Make<CameraLightInteraction>("Finder", cam, ("tpsFpsChanger", changer), ("CamTransform", cam), ("LightLayer", (LayerMask)(1 << 8)));
-        return (play, sun, lamps, quest, finder, readout, glass);
+        Make<CameraLightInteraction>("Finder", cam, ("tpsFpsChanger", changer), ("CamTransform", cam), ("LightLayer", (LayerMask)(1 << 8)));
     }
 
-    static void Aim(CameraLightInteraction finder, Vector3 at)
+    void Aim(Vector3 at)
     {
-        var cam = finder.transform.parent;
         cam.position = new Vector3(at.x, 2, 0);
         cam.rotation = Quaternion.LookRotation(at - cam.position);
         Frames();
@@ -115,37 +114,49 @@ public class EnergyTests : World
     public void J18_night_street_lamps_found_in_first_person_and_fixed_then_quest_done()
     {
         QuestISO quest = Quest("Lamps"), next = Quest("Next");
-        var l = Lamps(quest, next);
-        l.play.Giver.GiveQuest();
+        Lamps(quest, next);
+        play.Giver.GiveQuest();
         Frames(2);
-        Assert.False(l.sun.enabled);
-        var bright = System.Array.FindAll(l.lamps, x => x.isThisBright);
-        Assert.InRange(bright.Length, 3, 4);
+        var bright = System.Array.FindAll(lamps, x => x.isThisBright);
+        Assert.True(!sun.enabled && bright.Length >= 3);
         Assert.All(bright, x => Assert.Equal((255f, Color.red), (x.GetComponent<Light>().intensity, x.GetComponent<Light>().color)));
-        Assert.True(Vector3.Angle(l.play.Guide.forward, bright[0].transform.position) < 1f);
+        Assert.True(Vector3.Angle(play.Guide.forward, bright[0].transform.position) < 1f);
 
-        Aim(l.finder, bright[0].transform.position);
+        Aim(bright[0].transform.position);
         Key(KeyCode.E);
         Assert.True(bright[0].isThisBright);
 
         Key(KeyCode.N);
-        Assert.True(l.glass.activeSelf);
-        Aim(l.finder, new Vector3(0, 50, 0));
-        Assert.Equal("None description", l.readout.text);
-        Aim(l.finder, bright[0].transform.position);
-        Assert.Equal("Power title 255", l.readout.text);
+        Aim(new Vector3(0, 50, 0));
+        Assert.True(glass.activeSelf);
+        Assert.Equal("None description", readout.text);
+        Aim(bright[0].transform.position);
+        Assert.Equal("Power title 255", readout.text);
         Key(KeyCode.E);
-        Assert.Equal((1f, Color.white), (bright[0].GetComponent<Light>().intensity, bright[0].GetComponent<Light>().color));
-        Assert.Equal("Power title 1", l.readout.text);
-        Assert.True(Vector3.Angle(l.play.Guide.forward, bright[1].transform.position - l.play.Guide.position) < 1f);
+        Assert.Equal((1f, Color.white, "Power title 1"), (bright[0].GetComponent<Light>().intensity, bright[0].GetComponent<Light>().color, readout.text));
+        Assert.True(Vector3.Angle(play.Guide.forward, bright[1].transform.position - play.Guide.position) < 1f);
 
         for (int i = 1; i < bright.Length; i++)
         {
-            Aim(l.finder, bright[i].transform.position);
-            l.finder.InteractLamb();
+            Aim(bright[i].transform.position);
+            cam.GetComponentInChildren<CameraLightInteraction>().InteractLamb();
         }
-        Assert.True(quest.isCompleted && next.isActive);
-        Assert.False(l.quest.gameObject.activeSelf);
+        Assert.True(quest.isCompleted && next.isActive && !lampQuest.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J18_lamps_follow_day_and_night_and_fixing_them_outside_the_quest_completes_nothing()
+    {
+        var quest = Quest("Lamps");
+        Lamps(quest);
+        Frames(2);
+        WorldController.Instance.ChangeState(WorldController.DayState.Day);
+        Assert.True(sun.enabled && !System.Array.Exists(lamps, x => x.GetComponent<Light>().enabled));
+        WorldController.Instance.ChangeState(WorldController.DayState.Night);
+        Assert.True(System.Array.TrueForAll(lamps, x => x.GetComponent<Light>().enabled));
+        foreach (var x in lamps) x.InteractAction(null);
+        Assert.DoesNotContain(lamps, x => x.isThisBright);
+        Assert.True(!quest.isCompleted && lampQuest.gameObject.activeSelf);
     }
 
     static Button Answer(QuestController_GreenEnergy quiz, bool right)
@@ -153,7 +164,7 @@ public class EnergyTests : World
         var b = Make<Button>();
         var answer = b.gameObject.AddComponent<IsAnswerTrue>();
         answer.isTrue = right;
-        UnityEventTools.AddObjectPersistentListener<IsAnswerTrue>(b.onClick, quiz.AmITrue, answer);
+        AddObjectPersistentListener<IsAnswerTrue>(b.onClick, quiz.AmITrue, answer);
         return b;
     }
 
@@ -169,29 +180,26 @@ public class EnergyTests : World
         var area = new GameObject("Solar");
         area.SetActive(false);
         var solarPanel = new GameObject("SolarPanel").transform;
-        solarPanel.SetParent(area.transform);
-        solarPanel.localPosition = new Vector3(0, -1, 0);
+        (solarPanel.parent, solarPanel.position) = (area.transform, Vector3.down);
         var solar = Make<SolarPanelPlacement>("Placement", area.transform, ("solarPanels", new[] { solarPanel.gameObject }));
         Transform a = new GameObject("A").transform, b = new GameObject("B").transform, blades = new GameObject("Blades").transform, place = new GameObject("Place").transform;
-        (a.position, b.position, place.position) = (new Vector3(3, 0, 0), new Vector3(-3, 0, 0), new Vector3(0, 0, 20));
+        (a.position, b.position, place.position) = (Vector3.right * 3, new Vector3(-3, 0, 0), new Vector3(0, 0, 20));
         var rotator = Make<Rotator>("Rotator", area.transform, ("pointA", a), ("pointB", b), ("moveDuration", 1f));
         var turbine = At<WindTurbuneAnim>("Turbine", Vector3.zero, null, false, ("windTurbineBlades", blades), ("PlacementPos", place));
         var quiz = Make<QuestController_GreenEnergy>("Quiz", null, ("myQuest", quest), ("WrongAnswer", Quest("Wrong")),
             ("OpenOnQuestDone", new[] { turbine.gameObject }), ("CloseOnQuestDone", new[] { panel.gameObject }));
         var done = Engine.Get<UnityEvent>(quiz, "OnQuestTrue");
-        UnityEventTools.AddPersistentListener(done, panel.ClosePanel);
-        UnityEventTools.AddPersistentListener(done, quiz.SetQuestDone);
-        UnityEventTools.AddBoolPersistentListener(done, area.SetActive, true);
-        UnityEventTools.AddPersistentListener(done, solar.GoNextSceneAfterDelay);
-        UnityEventTools.AddFloatPersistentListener(done, quiz.SetAnimatorCloseAndWait, 0.5f);
+        AddPersistentListener(done, panel.ClosePanel);
+        AddPersistentListener(done, quiz.SetQuestDone);
+        AddBoolPersistentListener(done, area.SetActive, true);
+        AddPersistentListener(done, solar.GoNextSceneAfterDelay);
+        AddFloatPersistentListener(done, quiz.SetAnimatorCloseAndWait, 0.5f);
         s.Giver.GiveQuest();
         Frames();
         panel.OpenPanel();
 
         Answer(quiz, false).onClick.Invoke();
-        Assert.Equal(1, Engine.Get<int>(NickNameHolder.Instance, "totalWrongCount"));
-        Assert.Equal("Wrong title", Header(s.InfoArea, 0));
-        Assert.False(quest.isCompleted);
+        Assert.Equal((1, "Wrong title", false), (Engine.Get<int>(NickNameHolder.Instance, "totalWrongCount"), Header(s.InfoArea, 0), quest.isCompleted));
 
         Answer(quiz, true).onClick.Invoke();
         Assert.Equal(new[] { "SetOpen", "SetClose" }, anim.Triggers);
@@ -208,8 +216,7 @@ public class EnergyTests : World
         Assert.True(Quaternion.Angle(spin, blades.rotation) > 1f);
         Assert.Equal(1.5f, Quaternion.Angle(turn, rotator.transform.rotation), 1);
 
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "SchoolScene", 10f));
-        Assert.True(Time.time > 5f);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "SchoolScene", 10f) && Time.time > 5f);
     }
 
     [Fact]
@@ -221,8 +228,8 @@ public class EnergyTests : World
         GameObject inside = new GameObject("Inside"), outside = new GameObject("Outside");
         inside.SetActive(false);
         var school = Make<SchoolEnterExit>("School");
-        var enter = Live(At<SchoolTriggerController>("Enter", new Vector3(10, 0, 0), null, true, ("schoolEnterExit", school)));
-        var exit = Live(At<SchoolTriggerController>("Exit", new Vector3(60, 0, 0), inside.transform, true, ("schoolEnterExit", school), ("triggerType", SchoolTriggerController.TriggerType.Exit)));
+        var enter = Live(At<SchoolTriggerController>("Enter", Vector3.right * 10, null, true, ("schoolEnterExit", school)));
+        var exit = Live(At<SchoolTriggerController>("Exit", Vector3.right * 60, inside.transform, true, ("schoolEnterExit", school), ("triggerType", SchoolTriggerController.TriggerType.Exit)));
         int exited = 0;
         Engine.Get<UnityEvent>(exit, "OnExitEvent").AddListener(() => exited++);
         foreach (var (f, v) in new (string, GameObject)[] { ("SchoolEnterObjects", enter.gameObject), ("SchoolExitObjects", exit.gameObject), ("SchoolInside", inside), ("SchoolOutside", outside) })
@@ -232,27 +239,24 @@ public class EnergyTests : World
         var npc = Make<NPCTalkController>("NPC", inside.transform, ("dialogueLines", new[] { Text("Hi"), Text("Bye") }), ("dialogueText", line),
             ("dialoguePanel", panel), ("continuePrompt", prompt), ("NPCIcon", Make<Image>("Icon")));
         var talk = npc.gameObject.AddComponent<Animator>();
-        Live(At<NPC_Interactable>("NPCTalk", new Vector3(20, 0, 0), inside.transform, false, ("MyNpc", npc.gameObject)));
-        var mirror = Live(At<Camera>("Mirror", new Vector3(40, 0, 0), inside.transform, true));
+        Live(At<NPC_Interactable>("NPCTalk", Vector3.right * 20, inside.transform, false, ("MyNpc", npc.gameObject)));
+        var mirror = Live(At<Camera>("Mirror", Vector3.right * 40, inside.transform, true));
         mirror.gameObject.AddComponent<MirrorSetController>();
         GameObject boardCam = new GameObject("BoardCam"), mobile = new GameObject("MobileInput");
         boardCam.SetActive(false);
-        var board = Live(At<CorkBoardInteraction>("Board", new Vector3(70, 0, 0), null, false, ("Camera", boardCam), ("MobileInput", mobile)));
+        var board = Live(At<CorkBoardInteraction>("Board", Vector3.right * 70, null, false, ("Camera", boardCam), ("MobileInput", mobile)));
         Frames(2);
 
-        s.Player.position = new Vector3(10, 0, 0);
+        s.Player.position = Vector3.right * 10;
         Frames(2);
         Assert.Equal((true, false, false, true), (inside.activeSelf, outside.activeSelf, enter.gameObject.activeSelf, exit.gameObject.activeSelf));
 
         s.Player.position = new Vector3(20, 0, 2);
         Key(KeyCode.E);
         Assert.Equal(new[] { "Talk" }, talk.Triggers);
-        Assert.True(panel.activeSelf && !prompt.activeSelf);
-        Assert.StartsWith(line.text, "Hi title");
-        Assert.NotEqual("Hi title", line.text);
+        Assert.True(panel.activeSelf && !prompt.activeSelf && line.text.Length < 8 && "Hi title".StartsWith(line.text));
         Key(KeyCode.Space);
-        Assert.Equal("Hi title", line.text);
-        Assert.True(prompt.activeSelf);
+        Assert.Equal(("Hi title", true), (line.text, prompt.activeSelf));
         Key(KeyCode.Space);
         Engine.Run(0.5f);
         Assert.Equal("Bye title", line.text);
@@ -260,14 +264,14 @@ public class EnergyTests : World
         Assert.False(panel.activeSelf);
 
         Assert.False(mirror.enabled);
-        s.Player.position = new Vector3(40, 0, 0);
-        Frames();
-        Assert.True(mirror.enabled);
-        s.Player.position = new Vector3(50, 0, 0);
-        Frames();
-        Assert.False(mirror.enabled);
+        foreach (var (x, on) in new[] { (40, true), (50, false) })
+        {
+            s.Player.position = new Vector3(x, 0, 0);
+            Frames();
+            Assert.Equal(on, mirror.enabled);
+        }
 
-        s.Player.position = new Vector3(60, 0, 0);
+        s.Player.position = Vector3.right * 60;
         Frames();
         Assert.Equal((false, true, true, false, 1), (inside.activeSelf, outside.activeSelf, enter.gameObject.activeSelf, exit.gameObject.activeSelf, exited));
 
@@ -277,8 +281,28 @@ public class EnergyTests : World
         Assert.False(boardCam.activeSelf);
         board.SetInteractable(true);
         Key(KeyCode.E);
-        Assert.True(boardCam.activeSelf);
-        Assert.False(s.Player.parent.gameObject.activeSelf || mobile.activeSelf);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.Equal((true, false, false, CursorLockMode.None), (boardCam.activeSelf, s.Player.parent.gameObject.activeSelf, mobile.activeSelf, Cursor.lockState));
+    }
+
+    [Fact]
+    public void J20_only_the_player_swaps_the_school_or_wakes_the_mirror_and_an_npc_without_lines_stays_closed()
+    {
+        var school = Make<SchoolEnterExit>("School");
+        var outside = new GameObject("Outside");
+        Engine.Set(school, "SchoolOutside", new[] { outside });
+        Live(At<SchoolTriggerController>("Enter", Vector3.zero, null, true, ("schoolEnterExit", school)));
+        var mirror = Live(At<Camera>("Mirror", Vector3.zero, null, true));
+        mirror.gameObject.AddComponent<MirrorSetController>();
+        var panel = new GameObject("Panel");
+        var npc = Make<NPCTalkController>("NPC", null, ("dialoguePanel", panel));
+        var ball = new GameObject("Ball").AddComponent<BoxCollider>();
+        ball.transform.position = Vector3.right * 9;
+        Engine.Run(0.2f);
+        ball.transform.position = Vector3.zero;
+        Frames(2);
+        Assert.True(outside.activeSelf && !mirror.enabled);
+        npc.StartDialogue();
+        Assert.False(panel.activeSelf || npc.IsDialogueActive());
+        Assert.True(Logged("diyalog"));
     }
 }
