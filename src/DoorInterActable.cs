@@ -143,8 +143,8 @@ public class DoorInterActable : MonoBehaviour, IInteractable
 
     public void LockDoor()
     {
-        DoorMode = DoorState.Locked;
         SetClose();
+        DoorMode = DoorState.Locked;
     }
 
     public void OnInteractExit()
