@@ -17,7 +17,6 @@ public class ColorsOfLifeTests : World
 {
     PlayScene S;
     // The test base adds its Test table to the last locale only.
-    public ColorsOfLifeTests() => LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales.Last();
     static LocalizedString Text(string name) => new LocalizedString("Test", "Title") { Arguments = new object[] { name } };
 
     void Scene(params QuestISO[] quests)

@@ -11,7 +11,6 @@ using static UnityEditor.Events.UnityEventTools;
 public class EnergyTests : World
 {
     // The base adds its Test table to the last locale of the shipped file only.
-    public EnergyTests() => LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.GetLocale("tr");
 
     static LocalizedString Text(string name, string key = "Title") => new LocalizedString("Test", key) { Arguments = new object[] { name } };
 

@@ -10,7 +10,6 @@ public class QuestInteractionTests : World
 
     public QuestInteractionTests()
     {
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[^1]; // World's Test table is there only
         LayerMask.SetLayerName(8, "Interactable");
     }
 
