@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly Assembly StubAssembly = typeof(Object).Assembly;
 
         static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
             && !typeof(Delegate).IsAssignableFrom(f.FieldType);
 
         static bool IsSerializableClass(Type t) =>

@@ -15,12 +15,7 @@ public class WaterTests : World
     GameObject area, player;
     Camera cam;
 
-    public WaterTests()
-    {
-        // The test base keeps its Test table under the last locale.
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales.Last();
-        LayerMask.SetLayerName(8, "Interactable");
-    }
+    public WaterTests() => LayerMask.SetLayerName(8, "Interactable");
 
     static LayerMask Mask => LayerMask.GetMask("Interactable");
     static int Score => PlayerPrefs.GetInt(GameManager.ScoreSaveKey);
