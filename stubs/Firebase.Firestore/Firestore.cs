@@ -19,15 +19,7 @@ namespace Firebase.Firestore
 
     public sealed class FirestoreException : Exception
     {
-        public FirestoreException(FirestoreError errorCode, string message) : base(message) { ErrorCode = errorCode; }
-        public FirestoreError ErrorCode { get; }
-    }
-
-    public sealed class SetOptions
-    {
-        internal bool merge;
-        public static SetOptions MergeAll => new SetOptions { merge = true };
-        public static SetOptions Overwrite => new SetOptions();
+        public FirestoreException(FirestoreError errorCode, string message) : base(message) { }
     }
 
     public sealed partial class FirebaseFirestore
@@ -83,7 +75,7 @@ namespace Firebase.Firestore
         {
             if (!collections.TryGetValue(collection, out var docs))
                 collections[collection] = docs = new SortedDictionary<string, Dictionary<string, object>>(StringComparer.Ordinal);
-            if (fields == null) docs.Remove(id); else docs[id] = fields;
+            docs[id] = fields;
             Save();
         }
 
@@ -167,58 +159,19 @@ namespace Firebase.Firestore
                 default: return null;
             }
         }
-
-        /// <summary>Firestore's order of values: null, booleans, numbers, strings, then the rest.</summary>
-        internal static int Compare(object a, object b)
-        {
-            int Rank(object v) => v switch { null => 0, bool _ => 1, long _ => 2, double _ => 2, string _ => 3, _ => 4 };
-            int ra = Rank(a), rb = Rank(b);
-            if (ra != rb) return ra.CompareTo(rb);
-            return a switch
-            {
-                bool x => x.CompareTo((bool)b),
-                string s => string.CompareOrdinal(s, (string)b),
-                long _ or double _ => Convert.ToDouble(a).CompareTo(Convert.ToDouble(b)),
-                _ => 0,
-            };
-        }
     }
 
     public partial class Query
     {
         internal readonly FirebaseFirestore db;
         internal readonly string collection;
-        readonly List<(string field, bool descending)> order = new List<(string, bool)>();
-        int limit = -1;
 
         internal Query(FirebaseFirestore db, string collection) { this.db = db; this.collection = collection; }
-        Query With(Action<Query> change)
-        {
-            var q = new Query(db, collection) { limit = limit };
-            q.order.AddRange(order);
-            change(q);
-            return q;
-        }
 
-        public Query OrderBy(string fieldPath) => With(q => q.order.Add((fieldPath, false)));
-        public Query OrderByDescending(string fieldPath) => With(q => q.order.Add((fieldPath, true)));
-        public Query Limit(int limit) => With(q => q.limit = limit);
-
-        /// <summary>Documents in id order, or by the OrderBy fields (leaving out documents without them).</summary>
+        /// <summary>Documents in id order.</summary>
         public Task<QuerySnapshot> GetSnapshotAsync()
         {
-            var docs = db.All(collection).Where(d => order.All(o => d.Value.ContainsKey(o.field))).ToList();
-            docs.Sort((a, b) =>
-            {
-                foreach (var (field, descending) in order)
-                {
-                    int c = FirebaseFirestore.Compare(a.Value[field], b.Value[field]);
-                    if (c != 0) return descending ? -c : c;
-                }
-                return string.CompareOrdinal(a.Key, b.Key);
-            });
-            if (limit >= 0) docs = docs.Take(limit).ToList();
-            var snaps = docs.Select(d => new DocumentSnapshot(new DocumentReference(db, collection, d.Key), d.Value)).ToList();
+            var snaps = db.All(collection).Select(d => new DocumentSnapshot(new DocumentReference(db, collection, d.Key), d.Value)).ToList();
             return Task.FromResult(new QuerySnapshot(snaps));
         }
     }
@@ -226,9 +179,6 @@ namespace Firebase.Firestore
     public sealed partial class CollectionReference : Query
     {
         internal CollectionReference(FirebaseFirestore db, string path) : base(db, path) { }
-        public string Id => collection.Substring(collection.LastIndexOf('/') + 1);
-        public string Path => collection;
-        public FirebaseFirestore Firestore => db;
         public DocumentReference Document(string path)
         {
             var parts = FirebaseFirestore.Segments(path);
@@ -245,22 +195,12 @@ namespace Firebase.Firestore
 
         public string Id { get; }
         public string Path => collection + "/" + Id;
-        public CollectionReference Parent => new CollectionReference(db, collection);
-        public FirebaseFirestore Firestore => db;
-        public CollectionReference Collection(string path) => db.Collection(Path + "/" + path);
 
-        /// <summary>Writes the document's fields; with SetOptions.MergeAll they are merged into the existing ones.</summary>
-        public Task SetAsync(object documentData, SetOptions options = null)
+        /// <summary>Writes the document's fields.</summary>
+        public Task SetAsync(object documentData)
         {
             if (!(FirebaseFirestore.Store(documentData) is Dictionary<string, object> fields))
                 throw new ArgumentException("Document data must be a map of fields.");
-            var old = db.Get(collection, Id);
-            if (options != null && options.merge && old != null)
-            {
-                var merged = FirebaseFirestore.Copy(old) as Dictionary<string, object>;
-                foreach (var p in fields) merged[p.Key] = p.Value;
-                fields = merged;
-            }
             db.Put(collection, Id, fields);
             return Task.CompletedTask;
         }
@@ -273,13 +213,6 @@ namespace Firebase.Firestore
             var fields = (Dictionary<string, object>)FirebaseFirestore.Copy(old);
             foreach (var p in updates) fields[p.Key] = FirebaseFirestore.Store(p.Value);
             db.Put(collection, Id, fields);
-            return Task.CompletedTask;
-        }
-        public Task UpdateAsync(string field, object value) => UpdateAsync(new Dictionary<string, object> { { field, value } });
-
-        public Task DeleteAsync()
-        {
-            db.Put(collection, Id, null);
             return Task.CompletedTask;
         }
 
@@ -296,10 +229,8 @@ namespace Firebase.Firestore
         }
 
         public DocumentReference Reference { get; }
-        public string Id => Reference.Id;
         public bool Exists => fields != null;
         public Dictionary<string, object> ToDictionary() => fields == null ? null : (Dictionary<string, object>)FirebaseFirestore.Copy(fields);
-        public bool ContainsField(string path) => fields != null && fields.ContainsKey(path);
 
         public T GetValue<T>(string path)
         {
@@ -328,7 +259,6 @@ namespace Firebase.Firestore
         readonly List<DocumentSnapshot> documents;
         internal QuerySnapshot(List<DocumentSnapshot> documents) { this.documents = documents; }
         public IEnumerable<DocumentSnapshot> Documents => documents;
-        public int Count => documents.Count;
         public IEnumerator<DocumentSnapshot> GetEnumerator() => documents.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -1,17 +1,15 @@
 // Stand-in for UnityEngine.AI: NavMeshAgent walks straight towards its destination at its speed each frame
-// (no mesh, no obstacles); NavMeshObstacle holds its shape.
+// (no mesh, no obstacles); NavMeshObstacle holds its centre and size.
 namespace UnityEngine.AI
 {
     public partial class NavMeshAgent : Behaviour
     {
         static NavMeshAgent() { Engine.PhysicsStep += StepAll; }
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
         public float stoppingDistance { get; set; }
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
-        public bool pathPending => false;
         public Vector3 destination { get; private set; }
         public Vector3 velocity { get; private set; }
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
@@ -26,8 +24,6 @@ namespace UnityEngine.AI
             destination = target; hasPath = true;
             return true;
         }
-        public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
 
         static void StepAll()
         {
@@ -46,13 +42,9 @@ namespace UnityEngine.AI
         }
     }
 
-    public enum NavMeshObstacleShape { Capsule, Box }
-
     public partial class NavMeshObstacle : Behaviour
     {
-        public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public bool carving { get; set; }
     }
 }

@@ -11,9 +11,7 @@ namespace UnityEngine.InputSystem
             /// <summary>Host: a context in the given phase.</summary>
             public CallbackContext(InputActionPhase phase) { this.phase = phase; }
             public InputActionPhase phase { get; }
-            public bool started => phase == InputActionPhase.Started;
             public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for UnityEngine.Localization.Settings.LocalizationSettings: locales and string tables read
 // from a plain JSON file that the host names, {"en": {"Table": {"Key": "Text"}}, "tr": {...}}; the first
-// locale in the file is the default one. Selecting a locale raises SelectedLocaleChanged and refreshes
-// every LocalizedString that has StringChanged subscribers.
-using System;
+// locale in the file is the default one. Selecting a locale refreshes every LocalizedString that has
+// StringChanged subscribers.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,7 +13,6 @@ namespace UnityEngine.Localization.Settings
     public interface ILocalesProvider
     {
         List<Locale> Locales { get; }
-        Locale GetLocale(LocaleIdentifier id);
     }
 
     public partial class LocalizationSettings : ScriptableObject
@@ -22,7 +20,6 @@ namespace UnityEngine.Localization.Settings
         class LocalesProvider : ILocalesProvider
         {
             public List<Locale> Locales { get; } = new List<Locale>();
-            public Locale GetLocale(LocaleIdentifier id) => Locales.FirstOrDefault(l => l.Identifier.Code == id.Code);
         }
 
         static readonly LocalesProvider locales = new LocalesProvider();
@@ -31,7 +28,7 @@ namespace UnityEngine.Localization.Settings
 
         static LocalizationSettings()
         {
-            Engine.Resetting += () => { SelectedLocaleChanged = null; selected = locales.Locales.FirstOrDefault(); };
+            Engine.Resetting += () => selected = locales.Locales.FirstOrDefault();
         }
 
         /// <summary>Host: reads the locales and their string tables from a JSON file (locale -> table -> key -> text)
@@ -50,8 +47,7 @@ namespace UnityEngine.Localization.Settings
             && entries.TryGetValue(key, out var text) ? text : null;
 
         public static ILocalesProvider AvailableLocales => locales;
-        public static AsyncOperationHandle<LocalizationSettings> InitializationOperation => new AsyncOperationHandle<LocalizationSettings>(null);
-        public static event Action<Locale> SelectedLocaleChanged;
+        public static AsyncOperationHandle<LocalizationSettings> InitializationOperation => default;
         public static Locale SelectedLocale
         {
             get => selected;
@@ -59,7 +55,6 @@ namespace UnityEngine.Localization.Settings
             {
                 if (ReferenceEquals(selected, value)) return;
                 selected = value;
-                SelectedLocaleChanged?.Invoke(value);
                 LocalizedString.RefreshAll();
             }
         }

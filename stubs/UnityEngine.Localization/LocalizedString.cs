@@ -33,10 +33,7 @@ namespace UnityEngine.Localization
             m_TableEntryReference = entryReference;
         }
 
-        public TableReference TableReference { get => m_TableReference; set => m_TableReference = value; }
-        public TableEntryReference TableEntryReference { get => m_TableEntryReference; set => m_TableEntryReference = value; }
         public IList<object> Arguments { get; set; }
-        public bool IsEmpty => string.IsNullOrEmpty(m_TableReference.TableCollectionName) && string.IsNullOrEmpty(m_TableEntryReference.Key);
 
         public event ChangeHandler StringChanged
         {
@@ -54,7 +51,6 @@ namespace UnityEngine.Localization
         }
 
         public string GetLocalizedString() => GetLocalizedString(Arguments);
-        public string GetLocalizedString(params object[] arguments) => GetLocalizedString((IList<object>)arguments);
         string GetLocalizedString(IList<object> arguments)
         {
             string table = m_TableReference.TableCollectionName, key = m_TableEntryReference.Key;
@@ -128,7 +124,6 @@ namespace UnityEngine.Localization
         [SerializeField] string m_Code;
         public LocaleIdentifier(string code) { m_Code = code; }
         public string Code => m_Code ?? "";
-        public static implicit operator LocaleIdentifier(string code) => new LocaleIdentifier(code);
         public override string ToString() => Code;
     }
 

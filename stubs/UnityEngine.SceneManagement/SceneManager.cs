@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.SceneManagement.SceneManager, SceneUtility and LoadSceneMode. The host sets
+// Stand-in for UnityEngine.SceneManagement.SceneManager and SceneUtility. The host sets
 // the build list and registers a builder per scene (the objects that scene file would hold); loads run
 // at the end of frames: progress rises to 0.9, waits for allowSceneActivation, then the old scene's
-// objects (but DontDestroyOnLoad ones) are destroyed, the builder runs and sceneLoaded is raised.
+// objects (but DontDestroyOnLoad ones) are destroyed and the builder runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,8 +9,6 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public static partial class SceneManager
     {
         class Load { public AsyncOperation op; public int buildIndex; public int frames; public bool immediate; }
@@ -24,11 +22,7 @@ namespace UnityEngine.SceneManagement
 
         static SceneManager()
         {
-            Engine.Resetting += () =>
-            {
-                queue.Clear(); loaded.Clear(); loaded[0] = 0; nextHandle = 1;
-                sceneLoaded = null;
-            };
+            Engine.Resetting += () => { queue.Clear(); loaded.Clear(); loaded[0] = 0; nextHandle = 1; };
             Engine.FrameEnd += Step;
         }
 
@@ -50,18 +44,12 @@ namespace UnityEngine.SceneManagement
         static string NameAt(int index) => index >= 0 && index < buildList.Length ? Path.GetFileNameWithoutExtension(buildList[index]) : "";
 
         internal static string NameOf(int handle) => handle == -1 ? "DontDestroyOnLoad" : loaded.TryGetValue(handle, out int i) ? NameAt(i) : null;
-        internal static string PathOf(int handle) => loaded.TryGetValue(handle, out int i) && i >= 0 && i < buildList.Length ? buildList[i] : "";
-        internal static int BuildIndexOf(int handle) => loaded.TryGetValue(handle, out int i) && i < buildList.Length ? i : -1;
-        internal static bool IsLoaded(int handle) => handle == -1 || loaded.ContainsKey(handle);
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static int sceneCountInBuildSettings => buildList.Length;
         public static Scene GetActiveScene() => new Scene(Engine.activeSceneHandle);
 
         public static void LoadScene(string sceneName) => Queue(IndexOfName(sceneName), sceneName, true);
-        public static void LoadScene(int sceneBuildIndex) => Queue(sceneBuildIndex, null, true);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(IndexOfName(sceneName), sceneName, false);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Queue(sceneBuildIndex, null, false);
 
         static int IndexOfName(string sceneName)
         {
@@ -106,10 +94,8 @@ namespace UnityEngine.SceneManagement
             int handle = nextHandle++;
             loaded[handle] = load.buildIndex;
             Engine.activeSceneHandle = handle;
-            Time.levelLoadTime = Time.time;
             if (builders.TryGetValue(NameAt(load.buildIndex), out var build)) build();
             load.op.Complete();
-            sceneLoaded?.Invoke(new Scene(handle), LoadSceneMode.Single);
         }
     }
 

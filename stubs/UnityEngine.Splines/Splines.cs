@@ -23,10 +23,6 @@ namespace UnityEngine.Splines
         public Spline() { }
         public Spline(IEnumerable<BezierKnot> knots, bool closed = false) { this.knots.AddRange(knots); Closed = closed; }
         public bool Closed { get; set; }
-        public int Count => knots.Count;
-        public IEnumerable<BezierKnot> Knots => knots;
-        public BezierKnot this[int index] { get => knots[index]; set => knots[index] = value; }
-        public void Add(BezierKnot knot) => knots.Add(knot);
         public float GetLength() => Curves(null).Sum(c => c.Length);
 
         internal int CurveCount => knots.Count < 2 ? 0 : Closed ? knots.Count : knots.Count - 1;
@@ -83,8 +79,6 @@ namespace UnityEngine.Splines
         public IReadOnlyList<Spline> Splines { get => m_Splines; set => m_Splines = value.ToList(); }
         public Spline Spline { get => m_Splines.FirstOrDefault(); set { if (m_Splines.Count == 0) m_Splines.Add(value); else m_Splines[0] = value; } }
 
-        /// <summary>World-space length of the first spline.</summary>
-        public float CalculateLength() => CalculateLength(0);
         public float CalculateLength(int splineIndex) => m_Splines[splineIndex].Curves(transform).Sum(c => c.Length);
 
         public bool Evaluate(float t, out float3 position, out float3 tangent, out float3 upVector) => Evaluate(0, t, out position, out tangent, out upVector);
@@ -103,7 +97,5 @@ namespace UnityEngine.Splines
             upVector = transform.up;
             return true;
         }
-        public float3 EvaluatePosition(float t) { Evaluate(t, out var p, out _, out _); return p; }
-        public float3 EvaluateTangent(float t) { Evaluate(t, out _, out var tg, out _); return tg; }
     }
 }

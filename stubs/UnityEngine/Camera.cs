@@ -11,14 +11,10 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         /// <summary>The screen this camera draws to: the fixed 1920x1080 of Screen (ui stand-in).</summary>
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect { get => aspectOverride ?? (float)pixelWidth / pixelHeight; set => aspectOverride = value; }
-        public void ResetAspect() => aspectOverride = null;
 
         public static Camera main => Engine.objects
             .Where(g => !g.destroyed && g.activeInHierarchy && g.CompareTag("MainCamera"))

@@ -1,37 +1,21 @@
-// Stand-in for UnityEngine's UI core: Canvas, CanvasGroup and CanvasRenderer (they record alpha and colour),
+// Stand-in for UnityEngine's UI core: Canvas, CanvasGroup and CanvasRenderer (they record alpha),
 // Screen (a fixed 1920x1080 display) and RectTransformUtility (screen point to rectangle, for real).
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     [RequireComponent(typeof(RectTransform))]
-    public partial class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public static void ForceUpdateCanvases() { }
-    }
+    public partial class Canvas : Behaviour { }
 
     public partial class CanvasGroup : Behaviour
     {
         float a = 1f;
         public float alpha { get => a; set => a = Mathf.Clamp01(value); }
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public partial class CanvasRenderer : Component
     {
         float a = 1f;
-        Color c = Color.white;
-        public bool cull { get; set; }
         public void SetAlpha(float alpha) => a = alpha;
         public float GetAlpha() => a;
-        public void SetColor(Color color) => c = color;
-        public Color GetColor() => c;
     }
 
     public static partial class Screen

@@ -1,5 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIContent, GUISkin): nothing is drawn; the texts that
-// GUI.Label and GUI.Box get in the last OnGUI pass are kept for reading. Also Font, TextAnchor, FontStyle, ColorUtility.
+// GUI.Label gets in the last OnGUI pass are kept for reading. Also Font, TextAnchor, FontStyle, ColorUtility.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -9,35 +9,26 @@ namespace UnityEngine
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    public partial class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-    }
+    public partial class Font : Object { }
 
     public static partial class GUI
     {
-        /// <summary>Texts given to GUI.Label / GUI.Box in this frame's OnGUI pass (cleared before each pass).</summary>
-        public static readonly List<string> Labels = new List<string>(), Boxes = new List<string>();
+        /// <summary>Texts given to GUI.Label in this frame's OnGUI pass (cleared before each pass).</summary>
+        public static readonly List<string> Labels = new List<string>();
         static GUI()
         {
             Engine.BeforeGUI += Clear;
             Engine.Resetting += () => { Clear(); skin = new GUISkin(); };
         }
-        static void Clear() { Labels.Clear(); Boxes.Clear(); color = backgroundColor = contentColor = Color.white; }
+        static void Clear() { Labels.Clear(); color = backgroundColor = contentColor = Color.white; }
 
         public static GUISkin skin { get; set; } = new GUISkin();
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
         public static Color contentColor { get; set; } = Color.white;
-        public static bool enabled { get; set; } = true;
 
-        public static void Label(Rect position, string text) => Labels.Add(text ?? "");
         public static void Label(Rect position, string text, GUIStyle style) => Labels.Add(text ?? "");
-        public static void Label(Rect position, GUIContent content) => Labels.Add(content?.text ?? "");
-        public static void Label(Rect position, GUIContent content, GUIStyle style) => Labels.Add(content?.text ?? "");
-        public static void Box(Rect position, string text) => Boxes.Add(text ?? "");
-        public static void Box(Rect position, string text, GUIStyle style) => Boxes.Add(text ?? "");
+        public static void Box(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
     }
 
@@ -79,7 +70,6 @@ namespace UnityEngine
 
     public partial class GUIContent
     {
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public string text { get; set; } = "";
     }
@@ -88,13 +78,11 @@ namespace UnityEngine
     {
         public GUIStyle label { get; set; } = new GUIStyle { name = "label", normal = new GUIStyleState { textColor = new Color(0.9f, 0.9f, 0.9f) }, wordWrap = true };
         public GUIStyle box { get; set; } = new GUIStyle { name = "box", alignment = TextAnchor.UpperCenter, normal = new GUIStyleState { textColor = new Color(0.9f, 0.9f, 0.9f) } };
-        public GUIStyle button { get; set; } = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter, normal = new GUIStyleState { textColor = new Color(0.9f, 0.9f, 0.9f) } };
     }
 
     public static partial class ColorUtility
     {
         static string Hex(float v) => Mathf.RoundToInt(Mathf.Clamp01(v) * 255f).ToString("X2");
         public static string ToHtmlStringRGB(Color color) => Hex(color.r) + Hex(color.g) + Hex(color.b);
-        public static string ToHtmlStringRGBA(Color color) => ToHtmlStringRGB(color) + Hex(color.a);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.JsonUtility with Unity's field rules: public or [SerializeField] instance
+// Stand-in for UnityEngine.JsonUtility (ToJson) with Unity's field rules: public or [SerializeField] instance
 // fields (not readonly, not [NonSerialized]), [Serializable] nested classes and structs, arrays and
 // List<T>; no properties, no dictionaries; object references as {"instanceID":n}. System.Text.Json underneath.
 using System;
@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -26,21 +25,6 @@ namespace UnityEngine
             var options = new JsonWriterOptions { Indented = prettyPrint, IndentSize = 4, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
             using (var w = new Utf8JsonWriter(ms, options)) WriteObject(w, obj, 0);
             return Encoding.UTF8.GetString(ms.ToArray());
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            if (typeof(Object).IsAssignableFrom(typeof(T)))
-                throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{typeof(T).Name}.'");
-            if (string.IsNullOrEmpty(json)) return default;
-            object obj = Activator.CreateInstance(typeof(T), true);
-            try
-            {
-                using var doc = JsonDocument.Parse(json);
-                ReadObject(doc.RootElement, obj, 0);
-            }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
-            return (T)obj;
         }
 
         static IEnumerable<FieldInfo> Fields(Type type)
@@ -102,45 +86,6 @@ namespace UnityEngine
         {
             string s = d.ToString("R", CultureInfo.InvariantCulture);
             return s.IndexOfAny(new[] { '.', 'E', 'N', 'I' }) < 0 ? s + ".0" : s;
-        }
-
-        static void ReadObject(JsonElement e, object target, int depth)
-        {
-            if (e.ValueKind != JsonValueKind.Object) return;
-            foreach (var f in Fields(target.GetType()))
-                if (e.TryGetProperty(f.Name, out var p)) f.SetValue(target, ReadValue(p, f.FieldType, f.GetValue(target), depth));
-        }
-
-        static object ReadValue(JsonElement e, Type t, object current, int depth)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.String when t == typeof(string): return e.GetString();
-                case JsonValueKind.True: case JsonValueKind.False: return t == typeof(bool) ? e.GetBoolean() : current;
-                case JsonValueKind.Number when t.IsEnum: return Enum.ToObject(t, e.GetInt64());
-                case JsonValueKind.Number when t == typeof(float): return (float)e.GetDouble();
-                case JsonValueKind.Number when t == typeof(double): return e.GetDouble();
-                case JsonValueKind.Number when t.IsPrimitive && t != typeof(bool):
-                    object n = e.TryGetInt64(out long l) ? l : (object)Math.Truncate(e.GetDouble());
-                    return t == typeof(char) ? (char)Convert.ToInt32(n) : Convert.ChangeType(n, t, CultureInfo.InvariantCulture);
-                case JsonValueKind.Array when t.IsArray || IsList(t):
-                    var et = ElementType(t);
-                    var items = e.EnumerateArray().Select(x => ReadValue(x, et, null, depth)).ToList();
-                    if (t.IsArray)
-                    {
-                        var arr = Array.CreateInstance(et, items.Count);
-                        for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
-                        return arr;
-                    }
-                    var list = (IList)Activator.CreateInstance(t);
-                    foreach (var x in items) list.Add(x);
-                    return list;
-                case JsonValueKind.Object when !typeof(Object).IsAssignableFrom(t) && !t.IsPrimitive && t != typeof(string) && depth < MaxDepth:
-                    object obj = current ?? Activator.CreateInstance(t, true);
-                    ReadObject(e, obj, depth + 1);
-                    return obj;
-            }
-            return current ?? (t.IsValueType ? Activator.CreateInstance(t) : null);
         }
     }
 }

@@ -8,13 +8,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
-
     public abstract partial class Collider : Component
     {
         static Collider() { Engine.PhysicsStep += Physics.StepTriggers; }
@@ -89,7 +82,6 @@ namespace UnityEngine
     public partial class MeshCollider : Collider
     {
         Mesh mesh;
-        public bool convex { get; set; }
         /// <summary>The mesh collided with; unset, the MeshFilter's mesh on the same object.</summary>
         public Mesh sharedMesh { get => mesh != null ? mesh : GetComponent<MeshFilter>()?.sharedMesh; set => mesh = value; }
         internal override bool HasShape => sharedMesh != null;
@@ -100,10 +92,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
     }
 
     public struct Ray
@@ -123,7 +111,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct Plane
@@ -131,7 +118,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
-        public Plane(Vector3 inNormal, float d) { normal = inNormal.normalized; distance = d; }
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(normal, point) + distance;
         /// <summary>Distance along the ray to the plane; false when parallel or behind the origin (enter then negative).</summary>
         public bool Raycast(Ray ray, out float enter)
@@ -153,7 +139,6 @@ namespace UnityEngine
         public Vector3 max { get => center + extents; set => SetMinMax(min, value); }
         public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
         public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
         public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
         public bool Intersects(Bounds o)
         {
@@ -206,7 +191,6 @@ namespace UnityEngine
         }
         /// <summary>Host: names a user layer (8..31), as the project's tag manager would; Engine.Reset restores the built-in table.</summary>
         public static void SetLayerName(int layer, string name) => names[layer] = name;
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
         public static int GetMask(params string[] layerNames)
         {

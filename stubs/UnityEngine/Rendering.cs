@@ -2,7 +2,6 @@
 // Renderer (Mesh/SkinnedMesh/Sprite), Material, Shader, Mesh, MeshFilter, Light, RenderSettings; Gizmos do nothing.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,55 +34,24 @@ namespace UnityEngine
         }
         internal static string NameOf(int id) => ids[id];
         Shader() { }
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public partial class Material : Object
     {
         PropertyTable props = new PropertyTable();
-        List<string> keywords = new List<string>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name; shader = source.shader;
-            props = (PropertyTable)Serialization.CopyValue(source.props, null);
-            keywords = new List<string>(source.keywords);
-        }
         Material() { }
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => props.Get<Texture>("_MainTex"); set => props.Set("_MainTex", value); }
         public void SetColor(string name, Color value) => props.Set(name, value);
         public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
-        public Color GetColor(string name) => props.Get(name, Color.white);
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
-        public void SetFloat(string name, float value) => props.Set(name, value);
-        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
-        public float GetFloat(string name) => props.Get(name, 0f);
-        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
-        public void EnableKeyword(string keyword) { if (!keywords.Contains(keyword)) keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public partial class Renderer : Component
     {
         Material[] shared = new Material[0];
-        bool instanced;
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get => shared.FirstOrDefault(); set { shared = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
-        /// <summary>This renderer's own copies of its materials, made on first access as Unity does.</summary>
-        public Material[] materials
-        {
-            get
-            {
-                if (!instanced) { shared = shared.Select(m => m == null ? null : Instantiate(m)).ToArray(); instanced = true; }
-                return (Material[])shared.Clone();
-            }
-            set { shared = (Material[])value.Clone(); instanced = true; }
-        }
-        public Material material { get => materials.FirstOrDefault(); set => materials = new[] { value }; }
+        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set => shared = (Material[])value.Clone(); }
     }
 
     public partial class MeshRenderer : Renderer { }
@@ -102,34 +70,21 @@ namespace UnityEngine
     public partial class Mesh : Object
     {
         Vector3[] verts = new Vector3[0];
-        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = (Vector3[])value.Clone(); RecalculateBounds(); } }
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount => verts.Length;
         public bool isReadable => true;
         public Bounds bounds { get; set; }
-        public void RecalculateBounds()
-        {
-            if (verts.Length == 0) { bounds = default; return; }
-            var b = new Bounds(verts[0], Vector3.zero);
-            foreach (var v in verts) b.Encapsulate(v);
-            bounds = b;
-        }
     }
 
     public partial class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
-
-    public enum LightType { Spot, Directional, Point, Rectangle, Disc }
 
     public partial class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 
     public static partial class RenderSettings

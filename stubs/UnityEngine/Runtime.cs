@@ -12,18 +12,12 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = levelLoadTime = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
         internal static void Advance(float dt)
         {
             frameCount++;
@@ -46,44 +40,19 @@ namespace UnityEngine
             if (!Quiet) Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void LogException(Exception e, Object context) => Write(LogType.Exception, e);
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
     }
-
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, OSXPlayer, Android, IPhonePlayer, WebGLPlayer, WindowsEditor, LinuxEditor, OSXEditor }
 
     public static partial class Application
     {
         public static string persistentDataPath { get; internal set; } = Path.GetTempPath();
         public static string dataPath => Directory.CreateDirectory(Path.Combine(persistentDataPath, "Assets")).FullName;   // the folder always exists in Unity
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static string unityVersion => "6000.0";
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static event Action quitting;
-        public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; quitting?.Invoke(); }
-        public static void Quit(int exitCode) => Quit();
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+        public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
     }
 
     public static partial class PlayerPrefs
@@ -100,12 +69,9 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
         public static void SetInt(string key, int v) => Put(key, v);
-        public static void SetFloat(string key, float v) => Put(key, v);
         public static void SetString(string key, string v) => Put(key, v ?? "");
         public static int GetInt(string key, int def = 0) => values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) ? i : def;
-        public static float GetFloat(string key, float def = 0) => values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : def;
         public static string GetString(string key, string def = "") => values.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
     }
 
@@ -113,7 +79,6 @@ namespace UnityEngine
     public static partial class Cursor
     {
         public static CursorLockMode lockState { get; set; }
-        public static bool visible { get; set; } = true;
     }
 
     public partial class AsyncOperation : YieldInstruction
@@ -121,18 +86,12 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { progress = 1f; isDone = true; completed?.Invoke(this); }
+        internal void Complete() { progress = 1f; isDone = true; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static partial class Input
@@ -160,27 +119,14 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) => axes[axis] = value;
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta => new Vector2(0, GetAxis("Mouse ScrollWheel"));
         public static int touchCount => 0;
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetKey(string k) => GetKey(Parse(k));
-        public static bool GetKeyDown(string k) => GetKeyDown(Parse(k));
-        public static bool GetKeyUp(string k) => GetKeyUp(Parse(k));
-        static KeyCode Parse(string k) => Enum.TryParse<KeyCode>(k, true, out var c) ? c : KeyCode.None;
         public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
-        public static bool GetButton(string name) => name == "Jump" ? GetKey(KeyCode.Space) : name == "Fire1" && GetMouseButton(0);
-        public static bool GetButtonDown(string name) => name == "Jump" ? GetKeyDown(KeyCode.Space) : name == "Fire1" && GetMouseButtonDown(0);
         public static float GetAxis(string axis) => axes.TryGetValue(axis, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axis) => GetAxis(axis);
     }
 
     public enum KeyCode

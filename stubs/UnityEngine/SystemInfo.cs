@@ -28,7 +28,6 @@ namespace UnityEngine
         static QualitySettings() { Engine.Resetting += () => { level = 2; vSyncCount = 0; }; }
         public static string[] names => new[] { "Low", "Medium", "High" };
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
         public static int vSyncCount { get; set; }
     }
 }

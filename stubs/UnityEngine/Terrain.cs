@@ -10,7 +10,7 @@ namespace UnityEngine
     public struct TreeInstance
     {
         public Vector3 position;
-        public float widthScale, heightScale, rotation;
+        public float widthScale, heightScale;
         public Color color, lightmapColor;
         public int prototypeIndex;
     }
@@ -29,7 +29,7 @@ namespace UnityEngine
         public float minWidth = 1, maxWidth = 2, minHeight = 1, maxHeight = 2, noiseSpread = 0.1f;
     }
 
-    /// <summary>Heights are normalized 0..1 (times size.y) on a square grid of heightmapResolution; detail layers hold a density per cell.</summary>
+    /// <summary>Heights are normalized 0..1 (times size.y) on a 33x33 grid (all 0: nothing here sets them); detail layers hold a density per cell.</summary>
     public partial class TerrainData : Object
     {
         int heightRes = 33, detailRes = 128;
@@ -40,14 +40,6 @@ namespace UnityEngine
         public TreeInstance[] treeInstances { get; set; } = new TreeInstance[0];
         public TreePrototype[] treePrototypes { get; set; } = new TreePrototype[0];
 
-        public int heightmapResolution
-        {
-            get => heightRes;
-            set { heightRes = Mathf.Max(2, value); heights = new float[heightRes * heightRes]; }
-        }
-        /// <summary>Heights as [y, x] (y along z), from (xBase, yBase).</summary>
-        public float[,] GetHeights(int xBase, int yBase, int width, int height) => Read(heights, heightRes, xBase, yBase, width, height);
-        public void SetHeights(int xBase, int yBase, float[,] values) => Write(heights, heightRes, xBase, yBase, values, Mathf.Clamp01);
         public float GetHeight(int x, int y) => heights[Mathf.Clamp(y, 0, heightRes - 1) * heightRes + Mathf.Clamp(x, 0, heightRes - 1)] * size.y;
         /// <summary>Height in world units at normalized (x, y) in 0..1, bilinear between grid points.</summary>
         public float GetInterpolatedHeight(float x, float y)
@@ -62,12 +54,6 @@ namespace UnityEngine
 
         public int detailWidth => detailRes;
         public int detailHeight => detailRes;
-        public int detailResolution => detailRes;
-        public void SetDetailResolution(int detailResolution, int resolutionPerPatch)
-        {
-            detailRes = Mathf.Max(0, detailResolution);
-            details = Array.ConvertAll(details, _ => new int[detailRes * detailRes]);
-        }
         /// <summary>Setting the prototypes keeps one detail layer per prototype (existing layers stay, new ones are empty).</summary>
         public DetailPrototype[] detailPrototypes
         {
@@ -101,8 +87,6 @@ namespace UnityEngine
     public partial class Terrain : Behaviour
     {
         public TerrainData terrainData { get; set; }
-        /// <summary>Height of the surface above the terrain's origin at a world position.</summary>
-        public float SampleHeight(Vector3 worldPosition) => terrainData.HeightAt(worldPosition - transform.position);
     }
 
     public partial class TerrainCollider : Collider
