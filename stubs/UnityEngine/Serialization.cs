@@ -63,9 +63,8 @@ namespace UnityEngine
                     return nl;
             }
             Type t = value.GetType();
-            if (t.IsValueType || !(t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == StubAssembly) || t.GetConstructor(Type.EmptyTypes) == null)
+            if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute), false) || t.GetConstructor(Type.EmptyTypes) == null)
                 return value;
-            if (t.Assembly == StubAssembly && !t.IsDefined(typeof(SerializableAttribute), false)) return value;
             var copy = Activator.CreateInstance(t);
             CopyFields(value, copy, map, null);
             return copy;
@@ -80,12 +79,12 @@ namespace UnityEngine
 
     public static partial class Engine
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is Component comp)
             {
-                var go = (GameObject)Clone(comp.gameObject, parent, position, rotation);
+                var go = (GameObject)Clone(comp.gameObject, parent);
                 return go.components[comp.gameObject.components.IndexOf(comp)];
             }
             if (!(original is GameObject src))
@@ -130,8 +129,6 @@ namespace UnityEngine
             }
             root.name = src.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
-            if (position.HasValue) root.transform.position = position.Value;
-            if (rotation.HasValue) root.transform.rotation = rotation.Value;
             root.SetActive(wasActive);
             return root;
         }
