@@ -23,9 +23,7 @@ public class AnimalMovement : MonoBehaviour
     }
     void Update()
     {
-        // targetPos is zero until GoToTarget runs, so an animal already within 3 units of the
-        // origin is hidden early.
-        if (Vector3.Distance(transform.position, targetPos) <= 3)
+        if (controller.enabled && Vector3.Distance(transform.position, targetPos) <= 3)
         {
             controller.isStopped = true;
             gameObject.SetActive(false);

@@ -145,14 +145,14 @@ public class BeeHiveController : MonoBehaviour
     /// </summary>
     public void CheckBuildedObjects()
     {
+        weHaveAnyHive = false;
+        weHaveAnyFlower = false;
         foreach (TableInteractable table in tables)
         {
             if (table.SelectedID == -1)
             {
                 return;
             }
-            // These flags are never reset, so a hive or flower seen in an earlier check still
-            // counts.
             if(table.SelectedID == 0)
             {
                 weHaveAnyHive = true;

@@ -134,6 +134,8 @@ public class ColorsOfLifeTests : World
     {
         var ctrl = Garden(Quest("Bees"), out var tables, out _);
         Frames(2);
+        Build(tables, 0, 2); // a check sees this hive; then both are removed
+        tables[0].DestroyBuildedObject(); tables[1].DestroyBuildedObject();
         Build(tables, 2, 1, 1, 2, 2); // a daisy on the first table: its removal re-ran the check on itself without end
         Frames(1);
         Assert.All(tables, t => Assert.Equal(-1, t.SelectedID));
@@ -253,13 +255,14 @@ public class ColorsOfLifeTests : World
         var fires = Enumerable.Range(0, 2).Select(i =>
         {
             animals[i] = new GameObject("Animal" + i, typeof(UnityEngine.AI.NavMeshAgent), typeof(AnimalMovement));
-            animals[i].transform.position = new Vector3(10 * i, 0, 25);
+            animals[i].transform.position = new Vector3(1 + 10 * i, 0, 2); // the first within 3 of the origin
             animals[i].SetActive(false);
             return Thing<FireQuestObjectController>("Fire" + i, new Vector3(10 * i, 0, 20), ("Animals", new[] { animals[i] }),
                 ("Effect", new GameObject("Flames")), ("localizedString", Text("Put out")));
         }).ToArray();
         Engine.Run(0.2f);
         Assert.Same(fires[1].transform, Target()); // the last to register is shown first
+        Assert.True(animals[0].activeSelf); // stays while its fire burns
 
         UseAt(fires[0]);
         Assert.False(Engine.Get<GameObject>(fires[0], "Effect").activeSelf);
