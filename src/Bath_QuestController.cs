@@ -40,17 +40,14 @@ public class Bath_QuestController : MonoBehaviour
         
         if (answer.isTrue)
         {
-            // OneTime keeps a repeated right answer from adding score again, loading the scene
-            // again or starting another coroutine.
+            // OneTime keeps a repeated right answer from adding score again or starting another
+            // coroutine, which loads the scene.
             if (OneTime)
             {
                 OneTime = false;
 
                 FloatingScoreManager.Instance.SpawnScoreEffectFromCanvas(canvasRectTransform.anchoredPosition, 10);
                 
-                // The scene load starts before the two-second wait, so the quest handover in
-                // Invoker runs while the load is under way.
-                SceneLoadManager.Instance.LoadScene("EnergyScene");
                 Cursor.lockState = CursorLockMode.Locked;
                 StartCoroutine(Invoker());
             }
@@ -58,8 +55,8 @@ public class Bath_QuestController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits two seconds, then fires the event and swaps the finished quest for the next one from
-    /// the quest giver.
+    /// Waits two seconds, then fires the event, swaps the finished quest for the next one from the
+    /// quest giver and loads the energy scene.
     /// </summary>
     System.Collections.IEnumerator Invoker()
     {
@@ -70,5 +67,6 @@ public class Bath_QuestController : MonoBehaviour
         QuestManager.Instance.RemoveQuest(quest);
         QuestManager.Instance.AddInfo(quest);
         questGiver.GiveQuest();
+        SceneLoadManager.Instance.LoadScene("EnergyScene");
     }
 }

@@ -89,9 +89,8 @@ public class WaterTests : World
         Assert.Equal(new[] { "Wrong title", "Wrong title" }, Texts(s.InfoArea));
         answers[1].Invoke(); answers[1].Invoke();
         Assert.Equal(10, Score);
-        // Loads take seconds (long frames): the handover comes first.
-        Assert.True(Engine.RunUntil(() => next.isActive, 5, 0.25f));
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "EnergyScene", 5, 0.25f));
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "EnergyScene", 5));
+        Assert.True(quest.isCompleted && next.isActive); // handed over before the scene changed
     }
 
     [Fact]
