@@ -42,12 +42,12 @@ public class StreetLambQuestController : MonoBehaviour
     }
 
     /// <summary>
-    /// Lamps farther than 10000 units are ignored; with none left, the last found transform is
-    /// returned again.
+    /// Lamps farther than 10000 units are ignored; with none left, null is returned.
     /// </summary>
     Transform FindClosestlightProbInteractable()
     {
         float closestDistance = 10000;
+        closest = null;
 
         foreach (LightProbInteractable hook in activatedLightProbInteractables)
         {

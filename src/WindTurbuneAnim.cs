@@ -20,9 +20,7 @@ public class WindTurbuneAnim : MonoBehaviour
 
     private IEnumerator RotateBlades()
     {
-        // This reads the quaternion x component, not an Euler angle, so the first frame may jump
-        // to a new angle.
-        float bladeAngle = windTurbineBlades.rotation.x;
+        float bladeAngle = windTurbineBlades.eulerAngles.x;
         while (true)
         {
             bladeAngle += rotationSpeed * Time.deltaTime;

@@ -141,6 +141,7 @@ public class EnergyTests : World
             cam.GetComponentInChildren<CameraLightInteraction>().InteractLamb();
         }
         Assert.True(quest.isCompleted && next.isActive && !lampQuest.gameObject.activeSelf);
+        Assert.False(play.Guide.gameObject.activeSelf); // no lamp left to point at
     }
 
     [Fact]
@@ -183,6 +184,7 @@ public class EnergyTests : World
         var solar = Make<SolarPanelPlacement>("Placement", area.transform, ("solarPanels", new[] { solarPanel.gameObject }));
         Transform a = new GameObject("A").transform, b = new GameObject("B").transform, blades = new GameObject("Blades").transform, place = new GameObject("Place").transform;
         (a.position, b.position, place.position) = (Vector3.right * 3, new Vector3(-3, 0, 0), new Vector3(0, 0, 20));
+        var start = blades.rotation = Quaternion.Euler(30, -90, 90);
         var rotator = Make<Rotator>("Rotator", area.transform, ("pointA", a), ("pointB", b), ("moveDuration", 1f));
         var turbine = At<WindTurbuneAnim>("Turbine", Vector3.zero, null, false, ("windTurbineBlades", blades), ("PlacementPos", place));
         var quiz = Make<QuestController_GreenEnergy>("Quiz", null, ("myQuest", quest), ("WrongAnswer", Quest("Wrong")),
@@ -208,6 +210,8 @@ public class EnergyTests : World
         Assert.InRange(solarPanel.localPosition.y, -0.8f, -0.6f);
         Assert.True(Engine.RunUntil(() => rotator.transform.position == a.position, 1f));
         Assert.True(Engine.RunUntil(() => turbine.transform.position == place.position, 1f));
+        Frames(2);
+        Assert.InRange(Quaternion.Angle(start, blades.rotation), 1f, 5f); // spins on from its angle, no jump
         Assert.True(Engine.RunUntil(() => rotator.transform.position == b.position, 1.1f));
         Assert.Equal(0f, solarPanel.localPosition.y);
         Quaternion spin = blades.rotation, turn = rotator.transform.rotation;
