@@ -682,9 +682,7 @@ public class SceneLoadManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Deletes the oldest files beyond keepCount. The yyyyMMdd_HHmmss stamp sorts by time only
-    /// among files with the same scene name, since the name comes first in the string; any error is
-    /// ignored.
+    /// Deletes the oldest files beyond keepCount, by write time; any error is ignored.
     /// </summary>
     private void CleanupOldLogs(int keepCount)
     {
@@ -693,7 +691,7 @@ public class SceneLoadManager : MonoBehaviour
             string[] files = Directory.GetFiles(Application.persistentDataPath, "SceneLoad_*.log");
             if (files.Length > keepCount)
             {
-                System.Array.Sort(files);
+                System.Array.Sort(files, (a, b) => File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)));
                 for (int i = 0; i < files.Length - keepCount; i++)
                 {
                     File.Delete(files[i]);
@@ -708,11 +706,9 @@ public class SceneLoadManager : MonoBehaviour
     /// </summary>
     public string GetLatestLogPath()
     {
-        // Returns the last path after an ordinal sort, which depends on the scene name before the
-        // timestamp.
         string[] files = Directory.GetFiles(Application.persistentDataPath, "SceneLoad_*.log");
         if (files.Length == 0) return null;
-        System.Array.Sort(files);
+        System.Array.Sort(files, (a, b) => File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)));
         return files[files.Length - 1];
     }
 

@@ -66,8 +66,12 @@ public class SceneLoadTests : World
     [Fact]
     public void J4_load_by_index_keeps_the_newest_five_logs_and_reads_the_latest()
     {
-        for (int i = 1; i <= 5; i++)
-            File.WriteAllText(Path.Combine(DataPath, $"SceneLoad_EnergyScene_2020010{i}_000000.log"), "old " + i);
+        for (int i = 1; i <= 5; i++) // older, though their scene name sorts after the new log's
+        {
+            string path = Path.Combine(DataPath, $"SceneLoad_SchoolScene_2020010{i}_000000.log");
+            File.WriteAllText(path, "old " + i);
+            File.SetLastWriteTime(path, new System.DateTime(2020, 1, i));
+        }
         var loader = Loader();
 
         loader.LoadSceneByIndex(1);
