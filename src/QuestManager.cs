@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Scene singleton that shows one panel per active quest and one entry per info, both from the
-/// QuestCanvasUIHolder prefab.
+/// Scene singleton that shows one panel per active quest, even when it is given twice, and one
+/// entry per info, both from the QuestCanvasUIHolder prefab.
 /// </summary>
 public class QuestManager : MonoBehaviour
 {
@@ -25,6 +25,8 @@ public class QuestManager : MonoBehaviour
     public void AddQuest(QuestISO quest)
     {
         quest.isActive = true;
+        if (activeQuests.ContainsKey(quest))
+            return;
 
         QuestCanvasUIHolder panel = Instantiate(QuestPanelPrefab, QuestArea);
         // Subscribing fills the texts in the current language; they are read before unsubscribing.

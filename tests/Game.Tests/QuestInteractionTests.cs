@@ -48,6 +48,7 @@ public class QuestInteractionTests : World
         var s = Play(a, b);
         Frames();
         s.Giver.GiveQuest();
+        s.Giver.GiveQuest(); // given twice before it ends: one panel
         var panel = s.QuestArea.GetChild(0).GetComponent<QuestCanvasUIHolder>();
         Assert.Equal(("A title", "A description", true), (panel.QuestHeader.text, panel.QuestDescription.text, a.isActive));
         QuestManager.Instance.RemoveQuest(a);
