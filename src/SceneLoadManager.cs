@@ -691,7 +691,7 @@ public class SceneLoadManager : MonoBehaviour
             string[] files = Directory.GetFiles(Application.persistentDataPath, "SceneLoad_*.log");
             if (files.Length > keepCount)
             {
-                System.Array.Sort(files, (a, b) => File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)));
+                System.Array.Sort(System.Array.ConvertAll(files, File.GetLastWriteTime), files);
                 for (int i = 0; i < files.Length - keepCount; i++)
                 {
                     File.Delete(files[i]);
@@ -708,7 +708,7 @@ public class SceneLoadManager : MonoBehaviour
     {
         string[] files = Directory.GetFiles(Application.persistentDataPath, "SceneLoad_*.log");
         if (files.Length == 0) return null;
-        System.Array.Sort(files, (a, b) => File.GetLastWriteTime(a).CompareTo(File.GetLastWriteTime(b)));
+        System.Array.Sort(System.Array.ConvertAll(files, File.GetLastWriteTime), files);
         return files[files.Length - 1];
     }
 
