@@ -196,8 +196,12 @@ public class SceneLoadManager : MonoBehaviour
 
     // ==================== SCENE LOADING ====================
 
+    /// <summary>
+    /// A request made while a load is in progress is ignored.
+    /// </summary>
     public void LoadScene(string sceneName)
     {
+        if (_isLoading) return;
         StartCoroutine(LoadSceneRoutine(sceneName));
     }
 
@@ -223,6 +227,7 @@ public class SceneLoadManager : MonoBehaviour
                 sceneName = "Recycle Warriors";
                 break;
         }
+        if (_isLoading) return;
         StartCoroutine(LoadSceneRoutine(sceneName));
     }
 
@@ -418,6 +423,7 @@ public class SceneLoadManager : MonoBehaviour
         float lastProgressChangeTime = Time.realtimeSinceStartup;
         float lastProgressValue = 0f;
         int progressStuckWarnings = 0;
+        bool slowLoadWarned = false;
 
         while (operation.progress < 0.9f)
         {
@@ -464,10 +470,10 @@ public class SceneLoadManager : MonoBehaviour
             }
 
             // Slow load warning
-            if (currentTime - loadStartTime > 30f && progressStuckWarnings == 0)
+            if (currentTime - loadStartTime > 30f && progressStuckWarnings == 0 && !slowLoadWarned)
             {
                 Log($"⚠️ SLOW LOAD: 30s elapsed, progress at {operation.progress:P1}");
-                progressStuckWarnings = 1;
+                slowLoadWarned = true;
             }
 
             // Frame time spike detection

@@ -28,7 +28,9 @@ public class SceneLoadTests : World
         loader.OnLoadComplete += () => completed++;
 
         loader.LoadScene("Level");
+        loader.LoadScene("Level"); // a second request while loading is ignored
         Assert.True(Engine.RunUntil(() => Logs().Length == 1, 10f));
+        Frames(20);
 
         Assert.Equal(1f, progress.Last());
         Assert.Equal(progress.OrderBy(p => p), progress);
