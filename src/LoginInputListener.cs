@@ -109,11 +109,6 @@ public class LoginInputListener : MonoBehaviour
     {
         if (!isFirebaseReady) return;
 
-        // Both buttons stay disabled until the write finishes, blocking duplicate writes; the
-        // error path re-enables them.
-        ApplyButton.interactable = false;
-        CancelButton.interactable = false;
-
         UserData userData = new UserData
         {
             Username = nickName,
@@ -122,8 +117,13 @@ public class LoginInputListener : MonoBehaviour
         string json = JsonUtility.ToJson(userData);
 
         // The nickname is the document ID, so the same nickname overwrites the same document;
-        // names with slashes are not valid IDs.
+        // names with slashes are not valid IDs and throw here, before the buttons are disabled.
         DocumentReference docRef = FirebaseFirestore.DefaultInstance.Collection("User_Score").Document(nickName);
+
+        // Both buttons stay disabled until the write finishes, blocking duplicate writes; the
+        // error path re-enables them.
+        ApplyButton.interactable = false;
+        CancelButton.interactable = false;
 
 
         // Firestore takes a dictionary here; the JSON string above is not sent.

@@ -55,12 +55,11 @@ public class MainMenuButtonController : MonoBehaviour
             case LevelType.Colors_Of_Life:
                 currentSceneName = ColorsOfLifeSceneName;
                 break;
-            // These level types set no scene name, so the scene chosen on an earlier call, or
-            // null, is loaded.
+            // These level types have no scene, so nothing is loaded.
             case LevelType.Waste_Warriors:
-                break;
+                return;
             case LevelType.Climate_Heroes:
-                break;
+                return;
         }
         SceneLoadManager.Instance.LoadScene(currentSceneName);
     }

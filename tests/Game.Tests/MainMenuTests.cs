@@ -132,6 +132,11 @@ public class MainMenuTests : World
             Assert.False(s.Warning.activeSelf);
         }
 
+        s.Field.text = "A/B"; // not a document id: the lookup throws (the event system logs it) and both buttons stay usable
+        s.Listener.GetInputMobile();
+        Assert.ThrowsAny<System.ArgumentException>(() => s.Apply.onClick.Invoke());
+        Assert.True(s.Apply.interactable && s.Cancel.interactable);
+        s.Cancel.onClick.Invoke();
         s.Field.text = "Ada";
         s.Listener.GetInputMobile();
         s.Cancel.onClick.Invoke();
@@ -164,8 +169,13 @@ public class MainMenuTests : World
         var (level, _, _) = Menu();
         var button = Make<Button>("Energy");
         Engine.Set(button.gameObject.AddComponent<ButtonLevelTypeSender>(), "levelType", LevelType.Energy_Revolution);
+        var noScene = Make<Button>("Climate");
+        Engine.Set(noScene.gameObject.AddComponent<ButtonLevelTypeSender>(), "levelType", LevelType.Climate_Heroes);
         Frames(1);
 
+        noScene.onClick.Invoke(); // a level without a scene loads nothing
+        Frames(10);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         button.onClick.Invoke();
         Assert.Equal(LevelType.Energy_Revolution, level.ActiveLevelType);
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "EnergyScene", 5f));
