@@ -124,7 +124,7 @@ public class MiniGameObjectMouseInteractor : MonoBehaviour
             if (LockX)
             {
                 draggedObject.transform.position = new Vector3(
-                    targetPos.x,
+                    draggedObject.transform.position.x,
                     targetPos.y + dragOffset.y,
                     draggedObject.transform.position.z
                 );
@@ -133,7 +133,7 @@ public class MiniGameObjectMouseInteractor : MonoBehaviour
             {
                 draggedObject.transform.position = new Vector3(
                     targetPos.x + dragOffset.x,
-                    targetPos.y,
+                    draggedObject.transform.position.y,
                     draggedObject.transform.position.z
                 );
             }

@@ -88,8 +88,9 @@ public class RotatorTab : MonoBehaviour, IInteractable
         transform.rotation = target;  // Tam hedefe sabitle
         previousMode = mode;
         // Clearing the mode before isRotating drops stops Update from starting the same rotation
-        // again.
-        switch_Mode = RotatorMode.None;
+        // again; a different request made meanwhile is kept.
+        if (switch_Mode == mode)
+            switch_Mode = RotatorMode.None;
         isRotating = false;
         // Open/closed is judged by the target reached, not by the mode name.
         if(target == TargetRotation)

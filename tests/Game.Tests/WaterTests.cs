@@ -132,6 +132,11 @@ public class WaterTests : World
         Engine.Run(1f);
         Assert.Equal(new Vector3(48, 2, 0), part.transform.position);
         Assert.Equal(15, Score);
+        valve.SetOpenTab();
+        Frames(10);
+        valve.SetCloseTab(); // asked while opening: it closes once open
+        Engine.Run(2.5f);
+        Assert.False(valve.isTabOpen);
     }
 
     [Fact]
@@ -206,7 +211,7 @@ public class WaterTests : World
     public void J14_kitchen_faucet()
     {
         Begin("Faucet");
-        In<MiniGameObjectMouseInteractor>(("interactableLayer", Mask));
+        var mouse = In<MiniGameObjectMouseInteractor>(("interactableLayer", Mask));
         In<ScrewClickManager>(("clickLayer", (LayerMask)(1 << 9)));
         var sink = In<Animator>();
         var kitchen = At(Make<KitchenInteractable>(null, null, ("myQuest", quest), ("animator", sink), ("TriggerName", "Fixed")), 1, 0);
@@ -234,7 +239,10 @@ public class WaterTests : World
         Engine.Run(3.5f);
         Assert.Equal(new Vector3(51, 4, 0), repaired.transform.position);
         Assert.Equal(new[] { "StopWaterTab", "CloseTap" }, sink.Triggers);
-        Drag(screws[0], Point(49, 3)); // dropped away from the slots: stays
+        mouse.LockX = true;
+        Drag(screws[0], Point(49, 3)); // dropped away from the slots: stays, x locked
+        Assert.Equal(48f, screws[0].transform.position.x);
+        mouse.LockX = false;
         Engine.Run(1f);
         Assert.False(screws[0].isPlaced || tip.activeSelf);
         Drag(screws[0], slots[0]);
