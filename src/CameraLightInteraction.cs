@@ -100,6 +100,11 @@ public class CameraLightInteraction : MonoBehaviour
                     _currentInteractable.InteractAction(player);
                 }
             }
+            else
+            {
+                // No lamp near the hit point clears the readout too.
+                CanvasInformationPrinter.Instance.SetPowerLevelAsNone();
+            }
         }
         else
         {

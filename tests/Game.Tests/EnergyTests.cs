@@ -131,6 +131,12 @@ public class EnergyTests : World
         Assert.Equal("None description", readout.text);
         Aim(bright[0].transform.position);
         Assert.Equal("Power title 255", readout.text);
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.transform.position = new Vector3(40, 2, 10);
+        Aim(wall.transform.position); // no lamp near the hit: the readout clears
+        Assert.Equal("None description", readout.text);
+        Aim(bright[0].transform.position);
+        Assert.Equal("Power title 255", readout.text);
         Key(KeyCode.E);
         Assert.Equal((1f, Color.white, "Power title 1"), (bright[0].GetComponent<Light>().intensity, bright[0].GetComponent<Light>().color, readout.text));
         Assert.True(Vector3.Angle(play.Guide.forward, bright[1].transform.position - play.Guide.position) < 1f);
