@@ -29,6 +29,8 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
     public bool IsMissionActive { get; set; } = false;
     public bool CanInteract => true;
 
+    private Coroutine fadeRoutine;
+
     void Start()
     {
         interactionText = localizedString.GetLocalizedString();
@@ -49,11 +51,12 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
 
     public void InteractAction(GameObject player)
     {
-        if (!IsMissionActive) return;
+        // A press while the door's fade runs starts no second one.
+        if (!IsMissionActive || fadeRoutine != null) return;
         
         // The player is held still during the fade and released in ForMainScene_3 or ExitTheHouse.
         GameManager.Instance.Player.GetComponent<vThirdPersonController>().forceStop = true;
-        StartCoroutine(FadeInOut(1f));
+        fadeRoutine = StartCoroutine(FadeInOut(1f));
     }
 
     public void SetPAthHere()
@@ -103,6 +106,7 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
         }
 
         canvasGroup.alpha = 0;
+        fadeRoutine = null;
 
         if (ForMainSceneOnly)
         {

@@ -107,7 +107,8 @@ public class TrashCollectionManager : MonoBehaviour
                     return;
                 }
 
-                // If more remains to do, the path moves on to the next bin with carried trash.
+                // If more remains to do, the path moves on to the next bin with carried trash, or
+                // to the trash still left.
                 SetTrashBinTarget();
                 
                 return;
@@ -151,7 +152,7 @@ public class TrashCollectionManager : MonoBehaviour
     
     /// <summary>
     /// Points to the first bin for the first type in data order that has trash carried; with none
-    /// carried the path closes.
+    /// carried it points to the first trash left, and the path closes when none is left.
     /// </summary>
     public void SetTrashBinTarget()
     {
@@ -169,7 +170,10 @@ public class TrashCollectionManager : MonoBehaviour
                 }
             }
         }
-        PathController.Instance.ClosePath();
+        if (IsAnyTrashInScene())
+            PathController.Instance.SetNewTarget(TrashesInScene[0].transform);
+        else
+            PathController.Instance.ClosePath();
     }
 
     public void EndQuest()

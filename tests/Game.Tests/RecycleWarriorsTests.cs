@@ -104,14 +104,18 @@ public class RecycleWarriorsTests : World
         var manager = Trash(quest, Paper, Metal);
         var bins = new[] { Paper, Metal, Glass }.Select(t => Bin(t, V((int)t * 5, 0, 0))).ToArray();
         Frames(1);
-        foreach (var t in new[] { Glass, Paper, Metal })
-            Piece(t, Vector3.zero).InteractAction(null);
+        var pieces = new[] { Glass, Paper, Metal }.Select(t => Piece(t, Vector3.zero)).ToArray();
+        pieces[0].InteractAction(null);
+        pieces[1].InteractAction(null);
 
         Assert.True(Logged("Trash type Glass not recognized"));
         Assert.False(manager.CanIDeliver(bins[2]));
         manager.DeliverTrash(bins[0]);
         Assert.False(quest.isCompleted);
-        Assert.Same(bins[1].transform, Engine.Get<Transform>(PathController.Instance, "target"));
+        Transform Target() => Engine.Get<Transform>(PathController.Instance, "target");
+        Assert.Same(pieces[2].transform, Target()); // nothing carried: on to the trash left
+        pieces[2].InteractAction(null);
+        Assert.Same(bins[1].transform, Target());
         manager.DeliverTrash(bins[1]);
         Assert.True(quest.isCompleted);
     }
@@ -284,6 +288,9 @@ public class RecycleWarriorsTests : World
         Frames(1);
 
         UseAt(s, door.transform.position);
+        Key(KeyCode.E); // a second press while fading starts no second fade
+        Frames(40);
+        Assert.False(inside.activeSelf);
         Engine.Run(1.3f);
         Assert.True(inside.activeSelf && sets[0].activeSelf && !s.Player.gameObject.activeSelf && player.forceStop);
         Engine.Run(1.5f);
