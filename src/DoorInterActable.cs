@@ -40,6 +40,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
     public void SetOpen()
     {
         DoorMode = DoorState.Open;
+        if (Anim != null) StopCoroutine(Anim);
         Anim = StartCoroutine(DoorOpenCloseAnim(OpenRotation));
     }
 
@@ -47,6 +48,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
     public void SetClose()
     {
         DoorMode = DoorState.Close;
+        if (Anim != null) StopCoroutine(Anim);
         Anim = StartCoroutine(DoorOpenCloseAnim(CloseRotation));
     }
     

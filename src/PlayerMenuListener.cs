@@ -31,7 +31,7 @@ public class PlayerMenuListener : MonoBehaviour
     }
     private void Start()
     {
-        // The player is looked up after 0.2 s; a menu opened before then finds _input still null.
+        // The player is looked up after 0.2 s; a menu opened before then looks it up itself.
         Invoke(nameof(DelayedStart), 0.2f); // Wait for the GameManager to set up the player.
     }
 
@@ -64,6 +64,7 @@ public class PlayerMenuListener : MonoBehaviour
     }
     private void OnMenuOpen()
     {
+        DelayedStart();
         if (Cursor.lockState == CursorLockMode.Locked)
         {
             Cursor.lockState = CursorLockMode.None;

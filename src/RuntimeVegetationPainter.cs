@@ -110,10 +110,10 @@ public class RuntimeVegetationPainter : MonoBehaviour
             Vector3 toCam = playerCamera.transform.position - _hit.point;
             Vector3 toCamPlanar = Vector3.ProjectOnPlane(toCam, _hit.normal);
             // When the camera looks straight down the normal, the planar direction collapses to
-            // zero and LookRotation would have no forward, so the camera's forward is used
-            // instead.
+            // zero and LookRotation would have no forward, so the camera's up, which then lies in
+            // the surface, is used instead.
             if (toCamPlanar.sqrMagnitude < 0.0001f) // kamera tam üste baktıysa
-                toCamPlanar = playerCamera.transform.forward;
+                toCamPlanar = playerCamera.transform.up;
 
             TransparetnIndicator.transform.rotation =
             Quaternion.LookRotation(toCamPlanar.normalized, _hit.normal);

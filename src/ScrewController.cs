@@ -108,7 +108,7 @@ public class ScrewController : MonoBehaviour
         }
 
         // YUKARIDAN/YANDAN aşağıya doğru hareket eden nihai hedef pozisyon ve dönüş
-        Vector3 targetPosition = targetArea.position - transform.up * downwardOffset;
+        Vector3 targetPosition = targetArea.position - targetArea.up * downwardOffset;
         Quaternion targetRotation = targetArea.rotation;
 
         // The lerp only approaches the target, so the 0.01 threshold is what ends the loop; the

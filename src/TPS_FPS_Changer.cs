@@ -84,11 +84,12 @@ public class TPS_FPS_Changer : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores third person view without flipping isInTpsMode or raising the event, so a later
-    /// toggle may not match.
+    /// Restores third person view, its mode flag, and tells the listeners.
     /// </summary>
     public void ResetSettings()
     {
+        isInTpsMode = true;
+        OnCheckboxClicked?.Invoke(true);
         GlassEffect.SetActive(false);
         SetModel(true) ;
         UnityEngine.RenderSettings.ambientLight = TPS_AmbiantColor;
