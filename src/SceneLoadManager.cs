@@ -227,8 +227,7 @@ public class SceneLoadManager : MonoBehaviour
                 sceneName = "Recycle Warriors";
                 break;
         }
-        if (_isLoading) return;
-        StartCoroutine(LoadSceneRoutine(sceneName));
+        LoadScene(sceneName);
     }
 
     /// <summary>
