@@ -28,16 +28,16 @@ public class BeeHiveSaver : MonoBehaviour
 
     private void SaveBeeHiveData()
     {
-        int[] tempArray = new int[tables.Length];
+        int[] selectedIds = new int[tables.Length];
 
         foreach (var table in tables)
         {
             int id = table.SelectedID;
 
             // IndexOf keeps each slot aligned with the table's array position.
-            tempArray[System.Array.IndexOf(tables, table)] = id;
+            selectedIds[System.Array.IndexOf(tables, table)] = id;
         }
-        string json = IntArrayToJson(tempArray);
+        string json = IntArrayToJson(selectedIds);
         PlayerPrefs.SetString(saveKey, json);
         PlayerPrefs.Save();
     }

@@ -43,14 +43,14 @@ public class DishwasherButtonInteractable : MonoBehaviour, IInteractable
     {
         UIController.Instance.ShowMessage(InteractionText);
     }
-    Coroutine AnimationClip;
+    Coroutine pressAnimation;
     public void InteractAction(GameObject player)
     {
         // A press while the push animation runs does not restart it or re-notify the controller,
         // but OnPressed and isPressed still fire below.
-        if(AnimationClip == null)
+        if(pressAnimation == null)
         {
-            AnimationClip = StartCoroutine(BackButtonAnimation(AnimationTime));
+            pressAnimation = StartCoroutine(BackButtonAnimation(AnimationTime));
             if (ButtonType == DishwasherButtonType.Mode)
             {
                 dishwasherInteractableController.CheckButton(this);
@@ -101,7 +101,7 @@ public class DishwasherButtonInteractable : MonoBehaviour, IInteractable
 
 
         // Clearing the handle is what lets the next press through.
-        AnimationClip = null;
+        pressAnimation = null;
     }
 
     /// <summary>

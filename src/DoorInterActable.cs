@@ -6,7 +6,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
 {
     public Quaternion OpenRotation;
     public Quaternion CloseRotation;
-    private string s = "E to Open/Close";
+    private string interactionText = "E to Open/Close";
 
     public DoorState DoorMode = DoorState.Close;
     [SerializeField] private LocalizedString interactText;
@@ -54,7 +54,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
     
     private void OnEnable()
     {
-        s = interactText.GetLocalizedString();
+        interactionText = interactText.GetLocalizedString();
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
 
     public string GetInteractionText()
     {
-        return s;
+        return interactionText;
     }
 
     public void Interact()
@@ -131,7 +131,7 @@ public class DoorInterActable : MonoBehaviour, IInteractable
             return;
         }
 
-        UIController.Instance.ShowMessage(s);
+        UIController.Instance.ShowMessage(interactionText);
     }
 
     /// <summary>

@@ -103,15 +103,15 @@ public class FPSCounter : MonoBehaviour
         else if (roundedFps >= yellowThreshold) color = yellowColor;
         else color = redColor;
 
-        string colorHex = "<color=#" + ColorUtility.ToHtmlStringRGB(color) + ">";
+        string openTag = "<color=#" + ColorUtility.ToHtmlStringRGB(color) + ">";
         string closeTag = "</color>";
 
         if (displayMode == DisplayMode.UnityUIText || displayMode == DisplayMode.TextMeshPro)
         {
             // Use colored text for UI/TMP
             if (showMs)
-                return $"{colorHex}{roundedFps} FPS ({ms:F1} ms){closeTag}";
-            return $"{colorHex}{roundedFps} FPS{closeTag}";
+                return $"{openTag}{roundedFps} FPS ({ms:F1} ms){closeTag}";
+            return $"{openTag}{roundedFps} FPS{closeTag}";
         }
         else
         {

@@ -75,9 +75,9 @@ public class Flexible2DAxisDrag : MonoBehaviour
         }
         // Mobile mode comes from the saved preference, 1 meaning mobile controls; any other value
         // means PC.
-        var _isMobile = PlayerPrefs.GetInt("UsingMobileControls", 0);
+        var mobileControlsPref = PlayerPrefs.GetInt("UsingMobileControls", 0);
 
-        isMobile = (_isMobile == 1);
+        isMobile = (mobileControlsPref == 1);
     }
 
     void Update()

@@ -86,11 +86,11 @@ public class LoginInputListener : MonoBehaviour
             Debug.LogError("Error:" + e.Message);
         }
     }
-    public void GetInput(InputAction.CallbackContext content)
+    public void GetInput(InputAction.CallbackContext context)
     {
         // performed is checked so the action fires once per press, and isWarningGiven blocks
         // resubmission while confirmation is open.
-        if (content.performed && !isWarningGiven)
+        if (context.performed && !isWarningGiven)
         {
             GetInputMobile();
         }

@@ -55,14 +55,14 @@ public class QuestController_GreenEnergy : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        foreach (var ButtonFields in OpenOnQuestDone)
+        foreach (var openObject in OpenOnQuestDone)
         {
-            ButtonFields.SetActive(true);
+            openObject.SetActive(true);
         }
 
-        foreach (var ButtonFields in CloseOnQuestDone)
+        foreach (var closeObject in CloseOnQuestDone)
         {
-            ButtonFields.SetActive(false);
+            closeObject.SetActive(false);
         }
     }
 }

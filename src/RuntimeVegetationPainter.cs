@@ -86,29 +86,29 @@ public class RuntimeVegetationPainter : MonoBehaviour
 
         // The ray also hits non-terrain colliders in the mask, so the indicator follows any
         // surface while clicks only paint on this terrain.
-        if (Physics.Raycast(playerCamera.ScreenPointToRay(Input.mousePosition), out RaycastHit _hit, 1000f, placementLayerMask))
+        if (Physics.Raycast(playerCamera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, 1000f, placementLayerMask))
         {
             if (Input.GetMouseButtonDown(0))
             {
-                if (_hit.collider.GetComponent<Terrain>() == terrain || _hit.collider.gameObject == terrain.gameObject)
+                if (hit.collider.GetComponent<Terrain>() == terrain || hit.collider.gameObject == terrain.gameObject)
                 {
-                    Vector3 point = _hit.point; // world coords
+                    Vector3 point = hit.point; // world coords
                     PlaceAt(point);
                 }
             }
             // Normal'ın tam üstünde dursun diye çok küçük bir offset (opsiyonel)
-            Vector3 offset = _hit.normal * 0.1f;
-            TransparetnIndicator.transform.position = _hit.point + offset;
+            Vector3 offset = hit.normal * 0.1f;
+            TransparetnIndicator.transform.position = hit.point + offset;
 
             // Yüzeye göre hizalama
-            Quaternion alignToNormal = Quaternion.FromToRotation(Vector3.up, _hit.normal);
+            Quaternion alignToNormal = Quaternion.FromToRotation(Vector3.up, hit.normal);
             // Overwritten a few lines below by the LookRotation; only the final rotation takes
             // effect.
             TransparetnIndicator.transform.rotation = alignToNormal * Quaternion.Euler(0f, TransparetnIndicator.transform.eulerAngles.y, 0f);
 
             // Normal'e dik düzlem içinde kameraya bak
-            Vector3 toCam = playerCamera.transform.position - _hit.point;
-            Vector3 toCamPlanar = Vector3.ProjectOnPlane(toCam, _hit.normal);
+            Vector3 toCam = playerCamera.transform.position - hit.point;
+            Vector3 toCamPlanar = Vector3.ProjectOnPlane(toCam, hit.normal);
             // When the camera looks straight down the normal, the planar direction collapses to
             // zero and LookRotation would have no forward, so the camera's up, which then lies in
             // the surface, is used instead.
@@ -116,7 +116,7 @@ public class RuntimeVegetationPainter : MonoBehaviour
                 toCamPlanar = playerCamera.transform.up;
 
             TransparetnIndicator.transform.rotation =
-            Quaternion.LookRotation(toCamPlanar.normalized, _hit.normal);
+            Quaternion.LookRotation(toCamPlanar.normalized, hit.normal);
         }
     }
 

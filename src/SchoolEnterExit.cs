@@ -17,45 +17,45 @@ public class SchoolEnterExit : MonoBehaviour
     
     public void SchoolEnter()
     {
-        foreach (var i in SchoolInside)
+        foreach (var insideObject in SchoolInside)
         {  
-            i.SetActive(true);
+            insideObject.SetActive(true);
         }
-        foreach (var i in SchoolOutside)
+        foreach (var outsideObject in SchoolOutside)
         {
-            i.SetActive(false);
+            outsideObject.SetActive(false);
         }
         
         // Hiding the enter triggers and showing the exit ones leaves only the way back out able to
         // fire while inside.
-        foreach (var i in SchoolEnterObjects)
+        foreach (var enterObject in SchoolEnterObjects)
         {
-            i.SetActive(false);
+            enterObject.SetActive(false);
         }
-        foreach (var i in SchoolExitObjects)
+        foreach (var exitObject in SchoolExitObjects)
         {
-            i.SetActive(true);
+            exitObject.SetActive(true);
         }
     }
 
     public void SchoolExit()
     {
-        foreach (var i in SchoolInside)
+        foreach (var insideObject in SchoolInside)
         {  
-            i.SetActive(false);
+            insideObject.SetActive(false);
         }
-        foreach (var i in SchoolOutside)
+        foreach (var outsideObject in SchoolOutside)
         {
-            i.SetActive(true);
+            outsideObject.SetActive(true);
         }
         
-        foreach (var i in SchoolEnterObjects)
+        foreach (var enterObject in SchoolEnterObjects)
         {
-            i.SetActive(true);
+            enterObject.SetActive(true);
         }
-        foreach (var i in SchoolExitObjects)
+        foreach (var exitObject in SchoolExitObjects)
         {
-            i.SetActive(false);
+            exitObject.SetActive(false);
         }
     }
 }

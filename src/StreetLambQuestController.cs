@@ -49,14 +49,14 @@ public class StreetLambQuestController : MonoBehaviour
         float closestDistance = 10000;
         closest = null;
 
-        foreach (LightProbInteractable hook in activatedLightProbInteractables)
+        foreach (LightProbInteractable lamp in activatedLightProbInteractables)
         {
-            var tmp = Vector3.Distance(player.position, hook.gameObject.transform.position);
+            var distance = Vector3.Distance(player.position, lamp.gameObject.transform.position);
 
-            if (tmp < closestDistance)
+            if (distance < closestDistance)
             {
-                closest = hook.gameObject.transform;
-                closestDistance = tmp;
+                closest = lamp.gameObject.transform;
+                closestDistance = distance;
             }
         }
 
@@ -80,9 +80,9 @@ public class StreetLambQuestController : MonoBehaviour
         {
             // This checks the serialized list, not the activated one, so every lamp in it must be
             // dimmed.
-            foreach (var lights in lightProbInteractables)
+            foreach (var lamp in lightProbInteractables)
             {
-                if (lights.isThisBright)
+                if (lamp.isThisBright)
                 {
                     return;
                 }
