@@ -54,7 +54,8 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
         // A press while the door's fade runs starts no second one.
         if (!IsMissionActive || fadeRoutine != null) return;
         
-        // The player is held still during the fade and released in ForMainScene_3 or ExitTheHouse.
+        // The player is held still during the fade and released in ReleasePlayerAndCursor or
+        // ExitTheHouse.
         GameManager.Instance.Player.GetComponent<vThirdPersonController>().forceStop = true;
         fadeRoutine = StartCoroutine(FadeInOut(1f));
     }
@@ -89,14 +90,14 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
         // later, still before the fade-out.
         if (ForMainSceneOnly)
         {
-            ForMainScene_1();
+            SetUpObjectsAndHidePlayer();
         }
         
         yield return new WaitForSeconds(0.6f);
 
         if (ForMainSceneOnly)
         {
-            ForMainScene_2();
+            StartQuestions();
         }
 
         while (canvasGroup.alpha > 0)
@@ -110,7 +111,7 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
 
         if (ForMainSceneOnly)
         {
-            ForMainScene_3();
+            ReleasePlayerAndCursor();
         }
         else
         {
@@ -168,19 +169,19 @@ public class HomeDoorInteraction : MonoBehaviour, IInteractable
         questionManager.gameObject.SetActive(false);
     }
 
-    private void ForMainScene_1()
+    private void SetUpObjectsAndHidePlayer()
     {
         objectController.SetUp();
         GameManager.Instance.Player.gameObject.SetActive(false);
     }
 
-    private void ForMainScene_2()
+    private void StartQuestions()
     {
         questionManager.gameObject.SetActive(true);
         questionManager.StartGame();
     }
 
-    private void ForMainScene_3()
+    private void ReleasePlayerAndCursor()
     {
         Debug.Log("Player name: " + GameManager.Instance.Player.name);
         GameManager.Instance.Player.GetComponent<vThirdPersonController>().forceStop = false;
