@@ -269,11 +269,10 @@ public class BeeBehavior : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(transform.position, Vector3.down, out hit, raycastDistance, groundLayer))
         {
-            float targetHeight = desiredHeight;
             // Ground hit at y=1 with desiredHeight 2 gives a cruise height of 3.
-            float groundOffset = hit.point.y + targetHeight;
+            float targetHeight = hit.point.y + desiredHeight;
             Vector3 pos = transform.position;
-            pos.y = Mathf.Lerp(transform.position.y, groundOffset, heightAdjustSpeed * Time.deltaTime);
+            pos.y = Mathf.Lerp(transform.position.y, targetHeight, heightAdjustSpeed * Time.deltaTime);
             transform.position = pos;
         }
     }

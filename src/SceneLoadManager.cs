@@ -301,7 +301,7 @@ public class SceneLoadManager : MonoBehaviour
         Log($"Mono Heap: {Profiler.GetMonoHeapSizeLong() / (1024f * 1024f):F1}MB");
         Log($"Mono Used: {Profiler.GetMonoUsedSizeLong() / (1024f * 1024f):F1}MB");
         Log($"GFX Driver Alloc: {Profiler.GetAllocatedMemoryForGraphicsDriver() / (1024f * 1024f):F1}MB");
-        Log($"Temp Allocator: {(float)Profiler.GetTempAllocatorSize() / (1024f * 1024f):F1}MB");
+        Log($"Temp Allocator: {Profiler.GetTempAllocatorSize() / (1024f * 1024f):F1}MB");
 
         // Generation 0 count is stored so later lines can report collections that happened during
         // the load.
