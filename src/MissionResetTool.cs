@@ -30,7 +30,7 @@ public class MissionResetTool : MonoBehaviour
     }
     public void ResetScore()
     {
-        PlayerPrefs.SetInt("ScoreKey", 0); // Puanı sıfırla
+        PlayerPrefs.SetInt(GameManager.ScoreSaveKey, 0); // Puanı sıfırla
     }
     public void ResetAll()
     {
