@@ -50,7 +50,7 @@ public class Toilet_PartController : MonoBehaviour
         {
             if (oneTime)
             {
-                Debug.Log("Toilet Part Controller: Her�ey bitti, tab durumu de�i�ti: " + e);
+                Debug.Log("Toilet Part Controller: Herşey bitti, tab durumu değişti: " + e);
                 // The rotator goes back to its base mode so it stops acting as part of the
                 // mission.
                 rotatorTab.switch_Mode = RotatorMode.BaseMode;
